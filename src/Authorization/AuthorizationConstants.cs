@@ -1,0 +1,11 @@
+using FendaVia.Em2s.ServiceModel;
+
+namespace Lordetro.Em2s.Application.Authorization;
+
+internal static class AuthorizationConstants
+{
+    /// <summary>
+    /// "CoreModule" module name.
+    /// </summary>
+    public const string CoreModule = "CoreModule";
+}

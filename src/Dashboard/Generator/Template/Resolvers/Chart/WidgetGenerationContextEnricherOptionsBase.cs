@@ -1,0 +1,13 @@
+namespace Lordetro.Em2s.Application.Dashboard.Generator.Template.Resolvers.Chart;
+
+/// <summary>
+/// Represents the required parameters used by the <see cref="WidgetRowGenerationContextEnricher"/>,
+/// <see cref="WidgetColumnGenerationContextEnricher"/> and <see cref="WidgetContainerGenerationContextEnricher"/>.
+/// </summary>
+internal abstract class WidgetGenerationContextEnricherOptionsBase
+{
+    /// <summary>
+    /// Gets the column count.
+    /// </summary>
+    public int ColumnCount { get; init; }
+}

@@ -1,0 +1,19 @@
+namespace Lordetro.Em2s.Application.Dashboard.Widgets;
+
+public class DashboardPage
+{
+    public DashboardPage()
+    {
+        Widgets = new List<Widget>();
+        // Grid container is the default page container type.
+        ContainerTypeName = "grid-container-widget";
+    }
+
+    public string ContainerTypeName { get; set; }
+
+    public string? Description { get; set; }
+
+    public string? Name { get; set; }
+
+    public ICollection<Widget> Widgets { get; init; }
+}

@@ -67,11 +67,13 @@ public sealed class ApplicationStateStore : IDisposable
 
         var postEvictionCallbackRegistration = new PostEvictionCallbackRegistration()
         {
-            EvictionCallback = (k, _, _, _) =>
+            EvictionCallback = (k, _, reason, _) =>
             {
-                // Receives the combined key, while RemoveKeyFromRegionKeys builds no prefix, so
-                // the lookup uses the region name itself as the cache key.
-                RemoveKeyFromRegionKeys(region, k);
+                // Receives the combined key; a replaced entry stays listed for its new value.
+                if (reason != EvictionReason.Replaced)
+                {
+                    RemoveKeyFromRegionKeys($"{RegionKeysPrefix}_{region}", k);
+                }
             }
         };
 
@@ -150,8 +152,8 @@ public sealed class ApplicationStateStore : IDisposable
             return;
         }
         
-        // Each Remove fires an eviction callback while this set is still being enumerated.
-        foreach (string cacheKey in regionKeys!)
+        // Each Remove fires an eviction callback that changes this set, so a copy is enumerated.
+        foreach (string cacheKey in regionKeys!.ToArray())
         {
             memoryCache.Remove(cacheKey);
         }

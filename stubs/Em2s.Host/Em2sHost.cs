@@ -1,0 +1,57 @@
+// Stand-in for the platform runtime's host: it sets up the platform services, instantiates the modules
+// from their definitions, calls their hooks in order and joins them to ASP.NET Core.
+using Lordetro.Em2s.Application;
+using Lordetro.Em2s.Application.BuildingBlocks;
+using Lordetro.Em2s.Application.BuildingBlocks.Modularity;
+using Lordetro.Em2s.Application.Modularity.Web;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.Extensions.DependencyInjection;
+
+namespace FendaVia.Em2s.Runtime.Hosting;
+
+public static class Em2sHost
+{
+    /// <summary>Builds the application of the given modules on a new builder.</summary>
+    public static WebApplication Build(string[] args, params ModuleDefinition[] modules) =>
+        Build(WebApplication.CreateBuilder(args), modules);
+
+    /// <summary>Builds the application of the given modules on the builder given.</summary>
+    public static WebApplication Build(WebApplicationBuilder builder, params ModuleDefinition[] modules)
+    {
+        builder.Configuration.AddEm2sEnvironmentVariablePrefix();
+        AddPlatformServices(builder.Services);
+
+        var instances = modules.Select(m => m.Instance ?? m.Instantiate()).Cast<ModuleBase>().ToList();
+        var context = new RuntimeInitializationContext(builder.Services, builder.Configuration);
+        instances.ForEach(m => m.Initialize(context));
+        builder.Services.AddSingleton(context);
+
+        var mvc = builder.Services.AddControllers(options => options.Filters.Add<LicenseCheckerFilter>());
+        instances.ForEach(m => m.ConfigureMvc(mvc));
+
+        var app = builder.Build();
+        app.UseRouting();
+        // Endpoints come before the modules' pipelines: a UI served at "/" would otherwise take /api.
+        app.UseEndpoints(endpoints =>
+        {
+            instances.ForEach(m => m.MapEndpoints(endpoints));
+            endpoints.MapControllers();
+        });
+        instances.ForEach(m => m.PreConfigurePipeline(app));
+
+        app.Lifetime.ApplicationStarted.Register(() =>
+        {
+            instances.ForEach(m => m.RuntimeStarted(new RuntimeStartedContext(app.Services)));
+            instances.ForEach(m => m.RuntimeVersionStarted(new RuntimeVersionStartedContext(app.Services)));
+        });
+        return app;
+    }
+
+    /// <summary>The services the platform sets up before the modules are initialised.</summary>
+    private static void AddPlatformServices(IServiceCollection services)
+    {
+        services.AddHttpContextAccessor();
+        services.AddSingleton<ILicenseInfoProvider, RefusingLicenseInfoProvider>();
+        services.AddSingleton<IFederatedModulesManifestProvider, InMemoryFederatedModulesManifestProvider>();
+    }
+}

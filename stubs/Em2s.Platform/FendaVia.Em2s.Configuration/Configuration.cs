@@ -1,0 +1,58 @@
+// Stand-in for platform types of the configuration model that modules extend. Only what this project calls.
+namespace FendaVia.Em2s.Configuration;
+
+/// <summary>A property attached to entities of type <typeparamref name="TEntity"/>.</summary>
+public abstract class AttachedProperty<TEntity> : AttachedProperty where TEntity : IEntityBase
+{
+}
+
+/// <summary>Identifies an entity or a time series attached to another entity.</summary>
+public class AttachedEntityTag
+{
+    public AttachedEntityTag(string name)
+    {
+        ValidationHelper.IsNotNullOrWhiteSpace(name, nameof(name));
+        Name = name;
+    }
+
+    public string Name { get; }
+
+    public override string ToString() => Name;
+}
+
+/// <summary>Configures the entity attached to an owner entity when the owner is created.</summary>
+public class AttachedEntityConfigurationContext<TAttachedEntity>
+{
+    public AttachedEntityConfigurationContext(EntityBase owner, TAttachedEntity attachedEntity)
+    {
+        Owner = owner;
+        AttachedEntity = attachedEntity;
+    }
+
+    public EntityBase Owner { get; }
+
+    public TAttachedEntity AttachedEntity { get; }
+}
+
+/// <summary>Gives the entities an entity depends on.</summary>
+public interface IEntityDependenciesProvider
+{
+    IEnumerable<EntityBase> GetDependencies(EntityBase entity);
+}
+
+/// <summary>Completes a configuration version automatically.</summary>
+public interface IConfigurationVersionAutoConfigurator
+{
+}
+
+/// <summary>Checks a configuration version before it is applied.</summary>
+public interface IConfigurationVersionValidator
+{
+    void Validate(IConfigurationVersionValidationContext context);
+}
+
+/// <summary>What a validator reads and where it reports its errors.</summary>
+public interface IConfigurationVersionValidationContext
+{
+    void AddError(string message);
+}

@@ -12,18 +12,18 @@ public sealed class AuditLogActionDefinition : AuditItemBase
     /// All three arguments are validated; a null category, or a blank key or display name, is
     /// rejected before anything is built.
     /// </summary>
-    public static AuditLogActionDefinition Create(AuditLogCategory category, string key, LocalizableString displayName)
+    public static AuditLogActionDefinition Create(AuditLogCategory definedParent, string name, LocalizableString displayName)
     {
-        ValidationHelper.IsNotNull(category, nameof(category));
-        ValidationHelper.IsNotNullOrWhiteSpace(key, nameof(key));
+        ValidationHelper.IsNotNull(definedParent, nameof(definedParent));
+        ValidationHelper.IsNotNullOrWhiteSpace(name, nameof(name));
         // The display name is checked through its string conversion, so a name that converts to
         // blank text is refused.
         ValidationHelper.IsNotNullOrWhiteSpace((string)displayName, nameof(displayName));
 
         return new AuditLogActionDefinition
         {
-            Key = key,
-            Category = category,
+            Key = name,
+            Category = definedParent,
             DisplayName = displayName
         };
     }

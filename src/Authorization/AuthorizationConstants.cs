@@ -1,5 +1,3 @@
-using FendaVia.Em2s.ServiceModel;
-
 namespace Lordetro.Em2s.Application.Authorization;
 
 internal static class AuthorizationConstants

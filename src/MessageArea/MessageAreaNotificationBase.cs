@@ -19,5 +19,5 @@ public abstract class MessageAreaNotificationBase
     /// <summary>
     ///     Gets the notification severity (e.g., Info, Warning, Error).
     /// </summary>
-    public NotificationSeverity Severity { get; protected set; } = NotificationSeverity.Info;
+    public NotificationSeverity Severity { get; protected set; } = NotificationSeverity.Information;
 }

@@ -10,7 +10,7 @@ public static class ServiceCollectionExtensions
     {
         // The source name must not be empty because it is the options name used to resolve the
         // type.
-        ValidationHelper.IsNotEmpty(searchSource);
+        ValidationHelper.IsNotEmpty(searchSource, nameof(searchSource));
         // Transient, so each resolution gets a new source instance.
         services.AddTransient<TSearchSource>();
         services.Configure<SearchSourceProviderOptions>(searchSource, option => option.SourceType = typeof(TSearchSource));

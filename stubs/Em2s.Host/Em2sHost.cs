@@ -1,9 +1,12 @@
 // Stand-in for the platform runtime's host: it sets up the platform services, instantiates the modules
 // from their definitions, calls their hooks in order and joins them to ASP.NET Core.
 using Lordetro.Em2s.Application;
+using Lordetro.Em2s.Application.Audit;
+using Lordetro.Em2s.Application.Authorization;
 using Lordetro.Em2s.Application.BuildingBlocks;
 using Lordetro.Em2s.Application.BuildingBlocks.Modularity;
 using Lordetro.Em2s.Application.Modularity.Web;
+using Lordetro.Em2s.Application.Settings;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.Extensions.DependencyInjection;
 
@@ -25,6 +28,13 @@ public static class Em2sHost
         var context = new RuntimeInitializationContext(builder.Services, builder.Configuration);
         instances.ForEach(m => m.Initialize(context));
         builder.Services.AddSingleton(context);
+
+        var authorization = new InMemoryAuthorizationProvider();
+        builder.Services.AddSingleton<IAuthorizationProvider>(authorization);
+        for (var i = 0; i < instances.Count; i++)
+        {
+            instances[i].ConfigureAuthorization(authorization.ForModule(modules[i].Name));
+        }
 
         var mvc = builder.Services.AddControllers(options => options.Filters.Add<LicenseCheckerFilter>());
         instances.ForEach(m => m.ConfigureMvc(mvc));
@@ -53,5 +63,7 @@ public static class Em2sHost
         services.AddHttpContextAccessor();
         services.AddSingleton<ILicenseInfoProvider, RefusingLicenseInfoProvider>();
         services.AddSingleton<IFederatedModulesManifestProvider, InMemoryFederatedModulesManifestProvider>();
+        services.AddAuditLog();
+        services.AddSingleton(UserSettingsCategories.CultureUserSettingsCategories);
     }
 }

@@ -4,8 +4,8 @@ namespace Lordetro.Em2s.Application.Web.API.Abstractions.Menu;
 
 public class MenuItemExternalUrl : MenuItemBase
 {
-    public MenuItemExternalUrl(LocalizableString label, MenuCategory menuCategory = MenuCategory.Root)
-        : base(label, menuCategory)
+    public MenuItemExternalUrl(LocalizableString label, MenuCategory category = MenuCategory.Root)
+        : base(label, category)
     {
     }
 

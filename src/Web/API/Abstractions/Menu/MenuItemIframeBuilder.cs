@@ -34,6 +34,7 @@ namespace Lordetro.Em2s.Application.Web.API.Abstractions.Menu
                 Id = Id,
                 Description = Description,
                 IconCssClass = IconCssClass,
+                IconImg = IconImg,
                 Order = Order,
                 ParentId = ParentId,
                 Target = Target,

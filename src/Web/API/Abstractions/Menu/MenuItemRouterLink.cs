@@ -5,8 +5,8 @@ namespace Lordetro.Em2s.Application.Web.API.Abstractions.Menu;
 
 public class MenuItemRouterLink : MenuItemBase
 {
-    public MenuItemRouterLink(LocalizableString label, MenuCategory menuCategory = MenuCategory.Root)
-        : base(label, menuCategory)
+    public MenuItemRouterLink(LocalizableString label, MenuCategory category = MenuCategory.Root)
+        : base(label, category)
     {
     }
 

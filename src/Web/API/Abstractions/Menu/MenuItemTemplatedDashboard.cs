@@ -4,8 +4,8 @@ namespace Lordetro.Em2s.Application.Web.API.Abstractions.Menu;
 
 public class MenuItemTemplatedDashboard : MenuItemBase
 {
-    public MenuItemTemplatedDashboard(LocalizableString label, MenuCategory menuCategory = MenuCategory.Root)
-        : base(label, menuCategory)
+    public MenuItemTemplatedDashboard(LocalizableString label, MenuCategory category = MenuCategory.Root)
+        : base(label, category)
     {
     }
 

@@ -50,12 +50,12 @@ public static class Em2sObservabilityExtensions
 		// OTLP exporter is added.
 		ObservabilityOptions observabilityOptions = ObservabilityOptions.GetObservabilityOptions(configuration);
 
-		if (observabilityOptions.Exporter.Traces == ObservabilityExporter.None)
+		if (observabilityOptions.Exporter.Traces == ObservabilityOptions.TracesExporter.None)
 		{
 			return builder;
 		}
 
-		builder.AddOtlpExporter(opts => observabilityOptions.SetupMetricsExporter(opts));
+		builder.AddOtlpExporter(opts => observabilityOptions.SetupTracesExporter(opts));
 
 		return builder;
 	}
@@ -65,12 +65,12 @@ public static class Em2sObservabilityExtensions
 		var observabilityOptions = ObservabilityOptions.GetObservabilityOptions(configuration);
 
 		// When the metrics exporter is None, the builder is returned as it was.
-		if (observabilityOptions.Exporter.Metrics == ObservabilityExporter.None)
+		if (observabilityOptions.Exporter.Metrics == ObservabilityOptions.MetricsExporter.None)
 		{
 			return builder;
 		}
 
-		builder.AddOtlpExporter(opts => observabilityOptions.SetupTracesExporter(opts));
+		builder.AddOtlpExporter(opts => observabilityOptions.SetupMetricsExporter(opts));
 
 		return builder;
 	}

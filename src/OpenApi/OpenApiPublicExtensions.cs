@@ -64,7 +64,7 @@ internal static class OpenApiPublicExtensions
 	{
 		// The registration is built lazily on first resolve from the provider, which is why MVC
 		// and JSON options can be read here.
-		return serviceCollection.AddSingleton(services =>
+		return serviceCollection.AddSingleton<NSwag.AspNetCore.OpenApiDocumentRegistration>(services =>
 		{
 			var settings = new AspNetCoreOpenApiDocumentGeneratorSettings();
 
@@ -128,7 +128,7 @@ internal static class OpenApiPublicExtensions
 			}
 
 			// A distinct registration type keeps public documents apart from the ones registered
-			// by AddOpenApiDocument.
+			// by AddOpenApiDocument; it is registered as a document registration so it is served.
 			return new OpenApiPublicDocumentRegistration(settings.DocumentName, settings);
 		});
 	}

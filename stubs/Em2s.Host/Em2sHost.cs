@@ -7,6 +7,7 @@ using Lordetro.Em2s.Application.BuildingBlocks;
 using Lordetro.Em2s.Application.BuildingBlocks.Modularity;
 using Lordetro.Em2s.Application.Modularity.Web;
 using Lordetro.Em2s.Application.Settings;
+using Lordetro.Em2s.Bus;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.Extensions.DependencyInjection;
 
@@ -36,16 +37,21 @@ public static class Em2sHost
             instances[i].ConfigureAuthorization(authorization.ForModule(modules[i].Name));
         }
 
+        AddObservability(builder.Services, context);
+        builder.Services.AddHostedService<StartupTaskRunner>();
+
         var mvc = builder.Services.AddControllers(options => options.Filters.Add<LicenseCheckerFilter>());
         instances.ForEach(m => m.ConfigureMvc(mvc));
 
         var app = builder.Build();
+        app.UseOpenApi();
         app.UseRouting();
         // Endpoints come before the modules' pipelines: a UI served at "/" would otherwise take /api.
         app.UseEndpoints(endpoints =>
         {
             instances.ForEach(m => m.MapEndpoints(endpoints));
             endpoints.MapControllers();
+            endpoints.MapHealthChecks("/health");
         });
         instances.ForEach(m => m.PreConfigurePipeline(app));
 
@@ -64,6 +70,28 @@ public static class Em2sHost
         services.AddSingleton<ILicenseInfoProvider, RefusingLicenseInfoProvider>();
         services.AddSingleton<IFederatedModulesManifestProvider, InMemoryFederatedModulesManifestProvider>();
         services.AddAuditLog();
+        services.AddHealthChecks();
+        services.AddSingleton<IInternalEventBus, InMemoryInternalEventBus>();
         services.AddSingleton(UserSettingsCategories.CultureUserSettingsCategories);
+    }
+
+    /// <summary>Starts the traces and metrics providers with the set-ups the modules registered.</summary>
+    private static void AddObservability(IServiceCollection services, RuntimeInitializationContext context)
+    {
+        if (context.TracesConfigurations.Count == 0 && context.MetricsConfigurations.Count == 0)
+        {
+            return;
+        }
+
+        var openTelemetry = services.AddOpenTelemetry();
+        if (context.TracesConfigurations.Count > 0)
+        {
+            openTelemetry.WithTracing(tracing => context.TracesConfigurations.ForEach(configure => configure(tracing)));
+        }
+
+        if (context.MetricsConfigurations.Count > 0)
+        {
+            openTelemetry.WithMetrics(metrics => context.MetricsConfigurations.ForEach(configure => configure(metrics)));
+        }
     }
 }

@@ -33,6 +33,15 @@ public class GeoLocation
     }
 
     /// <summary>
+    /// Used when the location is read from JSON, where both coordinates are numbers.
+    /// </summary>
+    [System.Text.Json.Serialization.JsonConstructor]
+    private GeoLocation(double latitude, double longitude)
+        : this((double?)latitude, longitude)
+    {
+    }
+
+    /// <summary>
     /// The latitude.
     /// </summary>
     public double Latitude { get; }

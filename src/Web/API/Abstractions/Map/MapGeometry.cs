@@ -19,6 +19,7 @@ public class MapGeometry
     /// <summary>
     /// The geometry.
     /// </summary>
+    [System.Text.Json.Serialization.JsonConverter(typeof(NetTopologySuite.IO.Converters.GeoJsonConverterFactory))]
     public Geometry Geometry { get; init; }
     /// <inheritdoc cref="MapGeometryVisualOptions"/>
     public MapGeometryVisualOptions VisualOptions { get; init; }

@@ -1,4 +1,5 @@
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.DependencyInjection.Extensions;
 using FendaVia.Em2s;
 using FendaVia.Em2s.Execution;
 using FendaVia.Em2s.Hierarchies;
@@ -37,6 +38,17 @@ public static class HierarchySetupExtensions
     public static IServiceCollection AddHierarchyDependencyGraph(this IServiceCollection services)
     {
         return services.AddSingleton<IHierarchyDependencyGraph, HierarchyDependencyGraph>();
+    }
+
+    /// <summary>
+    /// Adds the services that hold the versioned hierarchy node filters and resolve the filters of a
+    /// hierarchy.
+    /// </summary>
+    public static IServiceCollection AddHierarchyNodeFilters(this IServiceCollection services)
+    {
+        services.TryAddSingleton<VersionedHierarchyNodeFilters>();
+        services.TryAddTransient<HierarchyNodeFiltersFactory>();
+        return services;
     }
 
     [Obsolete("This method is now accessible through the RuntimeInitializationContext.Features.Hierarchy() options.")]

@@ -1,6 +1,7 @@
 using Microsoft.Extensions.Logging;
 using FendaVia.Em2s;
 using FendaVia.Em2s.Execution;
+using Lordetro.Em2s.Application.Extensions;
 using Lordetro.Em2s.Application.TimeSeries;
 using Lordetro.Em2s.Bus;
 using System;

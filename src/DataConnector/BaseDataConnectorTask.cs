@@ -41,8 +41,8 @@ public abstract class BaseDataConnectorTask<T> : ITaskWorkflow
         var logger = context.GetLogger<BaseDataConnectorTask<T>>();
         // Disposing the timed operation closes it when Execute exits, whether acquisition succeeds
         // or throws, so each run is timed and tagged with the connector's id and name.
-        using var op = TimedOperation
-            .Create(logger,
+        using var op = logger
+            .CreatedTimedOperation(
                 $"'{connector.Name}' ({connector.GetType().Name}) data acquisition", "task.acquisition")
             .WithAttribute("ConnectorId", connector.Id)
             .WithAttribute("ConnectorName", connector.Name)

@@ -22,7 +22,7 @@ public class DataConnectorSourceWithoutConnectorValidator<TConnectorSource> : IC
         // Keeps scalar series whose source is TConnectorSource but whose connector is missing or
         // does not cast to a DataConnector.
         var scalarsWithNullDataConnector = context.EntityStore.GetAll<ScalarTimeSeries>()
-            .Where(x => x.TimeSeriesSource is TConnectorSource) // Source should be IDataConnectorTimeSeriesSource
+            .Where(x => x.Source is TConnectorSource) // Source should be IDataConnectorTimeSeriesSource
             .Where(x => x.GetConnector()?.TryCastToDataConnector() == null) // Connector should be a data connector
             .ToList();
 

@@ -9,7 +9,7 @@ using FendaVia.Em2s.Configuration;
 /// </summary>
 [LocalizableDisplayName(typeof(BuildingBlocksResources), nameof(BuildingBlocksResources.DataConnectorStartupSettings))]
 [DataContract(Namespace = "http://schemas.vendor.example/em2s/application/1.0.0")]
-public class DataConnectorStartupSettings : AttachedProperty<DataConnector>
+public class DataConnectorStartupSettings : AttachedProperty<FendaVia.Em2s.DataConnector>
 {
     /// <summary>
     /// Gets or sets a value indicating whether to trigger connector acquisition when the application start.

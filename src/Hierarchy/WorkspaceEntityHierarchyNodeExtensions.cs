@@ -7,6 +7,7 @@ using System.Linq;
 using System.Reflection;
 using FendaVia.Em2s;
 using FendaVia.Em2s.Execution;
+using FendaVia.Em2s.Extensions;
 using FendaVia.Em2s.Hierarchies;
 using FendaVia.Em2s.TimeSeries;
 using Lordetro.Em2s.Application.TimeSeries;
@@ -161,7 +162,7 @@ namespace Lordetro.Em2s.Application.Hierarchy
 
                 if (propertyNode.HasEntityNodeChildren())
                 {
-                    node.AddChild(propertyNode);
+                    node.AppendChild(propertyNode);
                 }
             }
         }

@@ -1,4 +1,3 @@
-using Lordetro.Em2s.Core.Common.Session.User;
 
 namespace Lordetro.Em2s.Application.Reporting;
 

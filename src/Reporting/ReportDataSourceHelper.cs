@@ -27,17 +27,17 @@ namespace Lordetro.Em2s.Application.Reporting
             path = path.Replace(" > ", "\\");
 
             return new ReportTimeSeriesDescription(
-                name: (string?)dataSourceNodeView.Name,
-                alias: node?.Entity.Description,
-                mnemonic: node?.Entity.Mnemonic,
-                displayUnit: displayUnitSymbol,
-                quantityName: quantity?.Name,
-                path: path,
-                parent: parent,
-                decimalDigitsCount: decimalDigitsCount,
-                quantityId: quantity?.Id.ToString(),
-                storageUnitId: quantity?.Unit?.Id.ToString(),
-                reportUnitId: reportUnit?.Id.ToString() ?? quantity?.DisplayConfiguration?.DisplayUnit?.Id.ToString());
+                Name: (string?)dataSourceNodeView.Name,
+                Description: node?.Entity.Description,
+                Mnemonic: node?.Entity.Mnemonic,
+                UnitSymbol: displayUnitSymbol,
+                Quantity: quantity?.Name,
+                Path: path,
+                Parent: parent,
+                DecimalPlaces: decimalDigitsCount,
+                QuantityId: quantity?.Id.ToString(),
+                StorageUnitId: quantity?.Unit?.Id.ToString(),
+                ReportUnitId: reportUnit?.Id.ToString() ?? quantity?.DisplayConfiguration?.DisplayUnit?.Id.ToString());
         }
 
         /// <summary>

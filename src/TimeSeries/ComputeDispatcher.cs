@@ -7,6 +7,7 @@ using FendaVia.Em2s.Execution;
 using FendaVia.Em2s.TimeSeries;
 using Lordetro.Em2s.Application.BuildingBlocks;
 using System.Diagnostics;
+using MoreLinq.Extensions;
 
 namespace Lordetro.Em2s.Application.TimeSeries
 {

@@ -6,7 +6,7 @@ namespace Lordetro.Em2s.Application.TimeSeries
 {
     [LocalizableDisplayName(typeof(BuildingBlocksResources), "DataEntrySettings")]
     [DataContract(Namespace = "http://schemas.lordetro.com/em2s/application/1.0.0")]
-    public class DataEntrySettings : AttachedProperty<DataConnector>
+    public class DataEntrySettings : AttachedProperty<FendaVia.Em2s.DataConnector>
     {
         [DataMember]
         [ConfigurationPersistable]

@@ -6,9 +6,13 @@ namespace Lordetro.Em2s.Application.TimeSeries
     public sealed class DataSampleWithForecast<TValue> : DataSample<TValue>, IDataSampleWithForecast, IDataSample
     {
         /// <summary>
-        /// Has no setter and is never assigned here, so it stays null unless set by reflection or a
-        /// serializer.
+        /// A copy of <paramref name="dataSample"/> tied to the forecast that produced it.
         /// </summary>
+        public DataSampleWithForecast(Forecast forecast, DataSample<TValue> dataSample) : base(dataSample)
+        {
+            Forecast = forecast;
+        }
+
         public Forecast Forecast { get; }
     }
 }

@@ -1,4 +1,3 @@
-using Dawn;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using FendaVia.Em2s.FeatureExtensions;

@@ -1,6 +1,5 @@
 #nullable disable
 using FendaVia.Em2s.TimeSeries;
-using FendaVia.Em2s.TimeSeries.TimeSeriesContext;
 using System;
 using System.Runtime.Serialization;
 

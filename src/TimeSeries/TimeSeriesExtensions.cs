@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using FendaVia.Em2s;
 using FendaVia.Em2s.TimeSeries;
 using FendaVia.Em2s.TimeSeries.ForecastData;
+using Force.DeepCloner;
 
 namespace Lordetro.Em2s.Application.TimeSeries
 {
@@ -40,7 +41,7 @@ namespace Lordetro.Em2s.Application.TimeSeries
                     throw new NotSupportedException();
             }
 
-            if (query.Status != DataSampleStatusFilterType.None)
+            if (query.Status != DataSampleStatusFilterType.Final)
             {
                 var convertedStatus = query.Status switch
                 {
@@ -284,7 +285,7 @@ namespace Lordetro.Em2s.Application.TimeSeries
                     {
                         IsIgnored = ComputeFinalIsIgnoredCriteria(query),
                         IsValid = query.IsValid,
-                        IncludeRecordByStatus = query.Status != DataSampleStatusFilterType.None,
+                        IncludeRecordByStatus = query.Status != DataSampleStatusFilterType.Final,
                         IncludeTags = query.IncludeTags
                     }),
                 cancellationToken);

@@ -14,7 +14,7 @@ public static class ValidityStatusHelper
     {
         ValidationHelper.IsNotNull(sample, nameof(sample));
 
-        var status = sample.IsValid ? DataSampleValidityStatus.Valid : DataSampleValidityStatus.TechnicalError;
+        var status = sample.IsValid ? DataSampleValidityStatus.Valid : DataSampleValidityStatus.Invalid;
 
         if (sample.Status == DataSampleStatus.User)
         {

@@ -1,9 +1,16 @@
 // Stand-in for the platform runtime's host: it sets up the platform services, instantiates the modules
 // from their definitions, calls their hooks in order and joins them to ASP.NET Core.
+using FendaVia.Em2s.Configuration;
+using FendaVia.Em2s.Execution;
+using FendaVia.Em2s.Hierarchies;
+using FendaVia.Em2s.TimeSeries;
 using Lordetro.Em2s.Application;
 using Lordetro.Em2s.Application.BuildingBlocks;
 using Lordetro.Em2s.Application.BuildingBlocks.Modularity;
+using Lordetro.Em2s.Application.Hierarchy;
 using Lordetro.Em2s.Application.Modularity.Web;
+using Lordetro.Em2s.Application.TimeSeries;
+using Lordetro.Em2s.Application.Web.API.Abstractions.Hierarchy;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.Extensions.DependencyInjection;
 
@@ -25,6 +32,9 @@ public static class Em2sHost
         var context = new RuntimeInitializationContext(builder.Services, builder.Configuration);
         instances.ForEach(m => m.Initialize(context));
         builder.Services.AddSingleton(context);
+        // The scheduler's view of the modules' tasks: their registrations run once, against the
+        // entities stored when it is first asked for.
+        builder.Services.AddSingleton(sp => RegisterTasks(context, sp));
 
         var mvc = builder.Services.AddControllers(options => options.Filters.Add<LicenseCheckerFilter>());
         instances.ForEach(m => m.ConfigureMvc(mvc));
@@ -53,5 +63,32 @@ public static class Em2sHost
         services.AddHttpContextAccessor();
         services.AddSingleton<ILicenseInfoProvider, RefusingLicenseInfoProvider>();
         services.AddSingleton<IFederatedModulesManifestProvider, InMemoryFederatedModulesManifestProvider>();
+
+        // Entities, hierarchies and the data sources of their nodes.
+        services.AddSingleton<InMemoryEntityStore>();
+        services.AddSingleton<IEntityStore>(sp => sp.GetRequiredService<InMemoryEntityStore>());
+        services.AddSingleton<InMemoryHierarchyService>();
+        services.AddSingleton<IHierarchyService>(sp => sp.GetRequiredService<InMemoryHierarchyService>());
+        services.AddDataSourceProviderManager();
+        services.AddHierarchyDependencyGraph();
+        services.AddSingleton<IConfigurationVersionValidator, HierarchyDependencyGraphValidator>();
+        services.AddHierarchyNodeFilters();
+        services.AddTransient<DefaultHierarchyNodeTranslator>();
+
+        // Time series, their computation and the services reading them.
+        services.AddSingleton<ITimeService, SystemTimeService>();
+        services.AddSingleton<IComputeManager, InMemoryComputeManager>();
+        services.AddSingleton<IComputeDispatcherSessionFactory, ComputeDispatcherSessionFactory>();
+        services.AddSingleton<IFormattedDataSampleConverter, DefaultFormattedDataSampleConverter>();
+        services.AddSingleton<InMemoryDataSamplesCommentManager>();
+        services.AddSingleton<IDataSamplesCommentManager>(sp => sp.GetRequiredService<InMemoryDataSamplesCommentManager>());
+        services.AddSingleton<ITimeSeriesDataContainerManager, InMemoryTimeSeriesDataContainerManager>();
+    }
+
+    private static TaskRegistrationContext RegisterTasks(RuntimeInitializationContext context, IServiceProvider services)
+    {
+        var tasks = new TaskRegistrationContext(services.GetRequiredService<IEntityStore>(), services);
+        context.TaskRegistrations.ForEach(register => register(tasks));
+        return tasks;
     }
 }

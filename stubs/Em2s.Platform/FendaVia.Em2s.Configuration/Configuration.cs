@@ -1,4 +1,6 @@
 // Stand-in for platform types of the configuration model that modules extend. Only what this project calls.
+using FendaVia.Em2s.Execution;
+
 namespace FendaVia.Em2s.Configuration;
 
 /// <summary>A property attached to entities of type <typeparamref name="TEntity"/>.</summary>
@@ -54,5 +56,26 @@ public interface IConfigurationVersionValidator
 /// <summary>What a validator reads and where it reports its errors.</summary>
 public interface IConfigurationVersionValidationContext
 {
+    /// <summary>The entities of the version being validated.</summary>
+    IEntityStore EntityStore { get; }
+
     void AddError(string message);
+}
+
+/// <summary>Gives the entities of the configuration by id.</summary>
+public interface IConfigurationRepository
+{
+    /// <summary>The entity with the id, or null.</summary>
+    EntityBase Get(Guid id);
+}
+
+/// <summary>A version of the configuration.</summary>
+public class ConfigurationVersion
+{
+}
+
+/// <summary>Marks a property whose value is stored with the configuration.</summary>
+[AttributeUsage(AttributeTargets.Property)]
+public sealed class ConfigurationPersistableAttribute : Attribute
+{
 }

@@ -9,6 +9,10 @@ public interface IEntityBase
     Guid Id { get; }
 
     string Name { get; }
+
+    string Description { get; }
+
+    string Mnemonic { get; }
 }
 
 public abstract class EntityBase : IEntityBase

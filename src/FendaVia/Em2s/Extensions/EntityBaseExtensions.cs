@@ -88,7 +88,7 @@ public static class EntityBaseExtensions
         return currentEntity;
     }
 
-    public static bool IsReference(Type type) => typeof(IEntityReference).IsAssignableFrom(type);
+    public static bool IsReference(this Type type) => typeof(IEntityReference).IsAssignableFrom(type);
 
     public static ICollection<PropertyInfo> GetDataMemberProperties(object entity)
         => ReflectionHelper.GetProperties(entity.GetType())

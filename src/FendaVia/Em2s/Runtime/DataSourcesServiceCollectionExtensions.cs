@@ -1,4 +1,4 @@
-using System.Runtime.CompilerServices;
+using System.Diagnostics.CodeAnalysis;
 
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.DependencyInjection.Extensions;
@@ -58,6 +58,7 @@ namespace FendaVia.Em2s.Runtime
             // times without duplicating services or overriding a custom manager.
             services.TryAddTransient<IDataSourceProviderManager, DataSourceProviderManager>();
             services.TryAddScoped<DataSourceContextFactory>();
+            services.TryAddSingleton<IHierarchyViewFactory, HierarchyViewFactory>();
             return services;
         }
 

@@ -1,4 +1,4 @@
-using System.Runtime.CompilerServices;
+using System.Diagnostics.CodeAnalysis;
 
 using Lordetro.Em2s.Application.BuildingBlocks;
 

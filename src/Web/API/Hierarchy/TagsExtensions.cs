@@ -1,5 +1,3 @@
-using FendaVia.Em2s.Core;
-
 namespace Lordetro.Em2s.Application.Web.API.Hierarchy;
 
 /// <summary>

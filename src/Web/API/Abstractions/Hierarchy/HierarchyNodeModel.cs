@@ -3,6 +3,7 @@ using System.Text.Json.Serialization;
 using FendaVia.Em2s;
 using FendaVia.Em2s.Hierarchies;
 using FendaVia.Em2s.TimeSeries;
+using Lordetro.Em2s.Application.Extensions;
 using Lordetro.Em2s.Application.Hierarchy;
 using Lordetro.Em2s.Application.TimeSeries;
 

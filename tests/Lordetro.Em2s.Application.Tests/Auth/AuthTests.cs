@@ -2,6 +2,7 @@ using System.Security.Claims;
 using System.Text.Json;
 using System.Text.Json.Serialization;
 using FendaVia.Em2s;
+using FendaVia.Em2s.Hierarchies;
 using FendaVia.Em2s.Runtime;
 using Lordetro.Em2s.Application.Audit;
 using Lordetro.Em2s.Application.Authorization;
@@ -99,6 +100,31 @@ public class AuthTests
         Assert.Same(viewer, info.Profiles.Single().Profiles.Single());
         Assert.False(empty.IsAdministrator);
         Assert.Empty(empty.Profiles);
+    }
+
+    [Fact]
+    public void A3_profiles_are_merged_by_node_and_aggregated_from_ancestors()
+    {
+        var user = new ClaimsPrincipal(new ClaimsIdentity());
+        var viewer = ProfileDefinition.Create("CoreModule", PlatformProfiles.Viewer, LocalizableString.FromString("V"));
+        var manager = ProfileDefinition.Create("CoreModule", PlatformProfiles.DataManager, LocalizableString.FromString("M"));
+        var leaf = new HierarchyNode(LocalizableString.FromString("Pump"));
+        var unit = new HierarchyNode(LocalizableString.FromString("Unit"), new[] { leaf });
+        var plant = new HierarchyNode(LocalizableString.FromString("Plant"), new[] { unit }, Node);
+        var info = UserAuthorizationInfo.Create(user, null, new[]
+        {
+            new HierarchyNodeProfileDefinitions(Node, viewer),
+            new HierarchyNodeProfileDefinitions(Node, viewer, manager),
+            new HierarchyNodeProfileDefinitions(leaf.Id, manager),
+        });
+
+        var byNode = info.GetProfilesByNodeIdDictionary();
+        var leafView = HierarchyNodeView.Create(plant).Find(leaf.Id);
+
+        Assert.Equal(new[] { viewer, manager }, byNode[Node]);
+        Assert.Equal(new[] { viewer, manager }, leafView.GetAggregatedPermissionsFromAncestors(byNode));
+        Assert.False(info.IsEmpty());
+        Assert.True(UserAuthorizationInfo.Create(user).IsEmpty());
     }
 
     [Fact]

@@ -59,11 +59,11 @@ public static class HierarchySetupExtensions
         ValidationHelper.IsNotNullOrWhiteSpace(hierarchyName, nameof(hierarchyName));
 
         // Duplicates are found by scanning the service collection for registrations made so far.
-        // Only a translator, node type and hierarchy name that all match count as a duplicate, and
-        // names are compared ignoring case.
+        // A node type and hierarchy name that both match count as a duplicate, whatever the
+        // translator, since the lookup takes one translator per node type; names are compared
+        // ignoring case.
         if (context.GetHierarchyNodeTranslatorRegistrations()
             .Any(a => String.Equals(a.HierarchyName, hierarchyName, StringComparison.OrdinalIgnoreCase) &&
-                      a.TranslatorType == typeof(TTranslator) &&
                       a.HierarchyNodeType == typeof(THierarchyNode)))
         {
             throw new InvalidOperationException($"The hierarchy node translator '{typeof(TTranslator)}' for the node type '{typeof(THierarchyNode)}' on the hierarchy '{hierarchyName}' is already registered");

@@ -175,12 +175,12 @@ static class AcquisitionTaskExtensions
 
             foreach (var source in dataConnectorOptions.TimeSeriesSources)
             {
-                context.Logger.LogDebug(DataConnectorResources.PlanningToAcquireInStep, source.TimeSeries.Name, source.TimeSeries.Id, source.StartTime, source.EndTime);
+                context.Logger.LogDebug(DataConnectorResources.PlanningToAcquireInStep, source.StartTime, source.EndTime, source.TimeSeries.Name);
             }
 
             foreach (var timeSeries in failedTimeSeriesFromPreviousSteps)
             {
-                context.Logger.LogDebug(DataConnectorResources.TimeSeriesSkipped, timeSeries);
+                context.Logger.LogDebug(DataConnectorResources.TimeSeriesSkipped, context.Context.EntityStore.TryGetEntity(timeSeries)?.Name, timeSeries);
             }
 
             // The options filter out previously failed series at construction, so the source count
@@ -216,7 +216,8 @@ static class AcquisitionTaskExtensions
                 hasPartiallyFailed = acquisitionResults.FaultedTimeSeries.Any();
             }
 
-            context.Logger.LogInformation(DataConnectorResources.AcquireStepEnd, stepIndex + 1, stepCount);
+            context.Logger.LogInformation(DataConnectorResources.AcquireStepEnd, stepIndex + 1, stepCount,
+                string.Join(Environment.NewLine, acquisitionResults.AcquiredTimeSeries.Select(a => $"{a.Instance.GetFullName()}: {a.DataSampleCount}")));
 
             stepIndex++;
         }
@@ -317,18 +318,18 @@ static class AcquisitionTaskExtensions
     {
         faultedTimeSeries.AllItemsAreNotNull();
 
-        // The warning opens with a header line giving the fault count, followed by one numbered
-        // detail line per series with its exception.
-        var message = new StringBuilder(DataConnectorResources.TimeSeriesWarningAcquisitionMessage.FormatCurrentCulture(faultedTimeSeries.Count));
-
-        message.AppendLine();
+        // The warning opens with a header line naming the connectors and giving the fault count,
+        // followed by one numbered detail line per series with its exception.
+        var message = new StringBuilder();
+        var connectors = faultedTimeSeries.Select(f => f.TimeSeries.GetConnector()).Distinct().ToList();
 
         for (int i = 0; i < faultedTimeSeries.Count; i++)
         {
             message.AppendLine(DataConnectorResources.TimeSeriesWarningExceptionDetail, i, StringHelper.ToString(faultedTimeSeries[i].TimeSeries.Name), faultedTimeSeries[i].TimeSeries.Id, StringHelper.ToString(faultedTimeSeries[i].TimeSeries.Mnemonic), faultedTimeSeries[i].Exception.ToString());
         }
 
-        logger.LogWarning(message.ToString());
+        logger.LogWarning(DataConnectorResources.TimeSeriesWarningAcquisitionMessage.FormatCurrentCulture(string.Join(", ", connectors.Select(c => c?.Name)),
+            string.Join(", ", connectors.Select(c => c?.Id)), faultedTimeSeries.Count, message.ToString()));
     }
 
     /// <summary>
@@ -338,16 +339,16 @@ static class AcquisitionTaskExtensions
     /// <param name="hasPartiallyFailed">The acquisition has partially failed</param>
     static void LogProgress(this AcquisitionTaskGroupExecutionContext context, bool hasPartiallyFailed)
     {
+        var (connectorNames, connectorIds) = context.GetDataConnectors();
         if (!hasPartiallyFailed)
         {
             if (context.AcquisitionTaskExecutionOptions.GlobalStartTime.HasValue)
             {
-                context.Logger.LogInformation(DataConnectorResources.AcquireEnd, context.AcquisitionTaskExecutionOptions.GlobalStartTime.Value,
-                     context.AcquisitionTaskExecutionOptions.GlobalEndTime, context.AcquisitionTaskExecutionOptions.TimeSeriesSourceCount);
+                context.Logger.LogInformation(DataConnectorResources.AcquireEnd, connectorNames, connectorIds, DateTime.UtcNow);
             }
             else
             {
-                context.Logger.LogInformation(DataConnectorResources.AcquireEndUntil, context.AcquisitionTaskExecutionOptions.GlobalEndTime, context.AcquisitionTaskExecutionOptions.TimeSeriesSourceCount);
+                context.Logger.LogInformation(DataConnectorResources.AcquireEndUntil, connectorNames, connectorIds, context.AcquisitionTaskExecutionOptions.GlobalEndTime, DateTime.UtcNow);
             }
 
             return;
@@ -355,15 +356,13 @@ static class AcquisitionTaskExtensions
 
         if (context.AcquisitionTaskExecutionOptions.GlobalStartTime.HasValue)
         {
-            // The partial-failure template wraps the normal end message, so the arguments follow
-            // the AcquireEnd/AcquireEndUntil placeholders.
-            context.Logger.LogWarning(DataConnectorResources.AcquisitionPartiallyFailed.FormatCurrentUICulture(DataConnectorResources.AcquireEnd),
-                 context.AcquisitionTaskExecutionOptions.GlobalStartTime.Value, context.AcquisitionTaskExecutionOptions.GlobalEndTime, context.AcquisitionTaskExecutionOptions.TimeSeriesSourceCount);
+            // A partial failure logs the normal end message as a warning; the faults were logged with
+            // the step that had them.
+            context.Logger.LogWarning(DataConnectorResources.AcquireEnd, connectorNames, connectorIds, DateTime.UtcNow);
         }
         else
         {
-            context.Logger.LogWarning(DataConnectorResources.AcquisitionPartiallyFailed.FormatCurrentUICulture(DataConnectorResources.AcquireEndUntil),
-                context.AcquisitionTaskExecutionOptions.GlobalEndTime, context.AcquisitionTaskExecutionOptions.TimeSeriesSourceCount);
+            context.Logger.LogWarning(DataConnectorResources.AcquireEndUntil, connectorNames, connectorIds, context.AcquisitionTaskExecutionOptions.GlobalEndTime, DateTime.UtcNow);
         }
     }
 
@@ -373,16 +372,24 @@ static class AcquisitionTaskExtensions
     /// <param name="context">The acquisition task group execution context</param>
     static void LogStart(this AcquisitionTaskGroupExecutionContext context)
     {
+        var (connectorNames, connectorIds) = context.GetDataConnectors();
         if (context.AcquisitionTaskExecutionOptions.GlobalStartTime.HasValue)
         {
-            context.Logger.LogInformation(DataConnectorResources.AcquireStart, context.AcquisitionTaskExecutionOptions.GlobalStartTime.Value,
-                            context.AcquisitionTaskExecutionOptions.GlobalEndTime, context.AcquisitionTaskExecutionOptions.TimeSeriesSourceCount);
+            context.Logger.LogInformation(DataConnectorResources.AcquireStart, connectorNames, connectorIds);
         }
         else
         {
-            context.Logger.LogInformation(DataConnectorResources.AcquireUntil, context.AcquisitionTaskExecutionOptions.GlobalEndTime,
-                context.AcquisitionTaskExecutionOptions.TimeSeriesSourceCount);
+            context.Logger.LogInformation(DataConnectorResources.AcquireUntil, connectorNames, connectorIds, context.AcquisitionTaskExecutionOptions.GlobalEndTime);
         }
+    }
+
+    /// <summary>
+    /// The names and ids of the connectors the acquisition asks, joined by ", ".
+    /// </summary>
+    static (string Names, string Ids) GetDataConnectors(this AcquisitionTaskExecutionContextBase context)
+    {
+        var connectors = context.AcquisitionTaskExecutionOptions.TimeSeriesSources.Select(s => s.Source.DataConnector).Distinct().ToList();
+        return (string.Join(", ", connectors.Select(c => c.Name)), string.Join(", ", connectors.Select(c => c.Id)));
     }
 
     /// <summary>

@@ -132,7 +132,7 @@ public static class Em2sFeaturesExtensions
                 continue;
             }
 
-            throw new MultipleRegistrationNotAllowedException($"The data source provider '{providerType}' on the hierarchy '{viewName}' and the node type {hierarchyNodeType.Name} is already registered with {registration.ProviderType} type");
+            throw new MultipleRegistrationNotAllowedException($"The data source provider '{providerType}' on the hierarchy '{hierarchyName}', the view '{viewName}' and the node type {hierarchyNodeType.Name} is already registered with {registration.ProviderType} type");
         }
 
         // The constructor takes the view name first and the hierarchy name second.

@@ -80,7 +80,7 @@ public static class DataSourceProviderRegistrationExtensions
 
             // Throws before anything is added, so a failed call leaves the service collection
             // unchanged.
-            throw new MultipleRegistrationNotAllowedException($"The data source provider '{providerType}' on the hierarchy '{viewName}' and the node type {dataSourceProviderType.Name} is already registered with {existingProvider.ProviderType} type");
+            throw new MultipleRegistrationNotAllowedException($"The data source provider '{providerType}' on the hierarchy '{hierarchyName}', the view '{viewName}' and the node type {dataSourceProviderType.Name} is already registered with {existingProvider.ProviderType} type");
         }
 
         var registration = new DataSourceProviderRegistration<TProvider, THierarchyNode>(viewName, hierarchyName);

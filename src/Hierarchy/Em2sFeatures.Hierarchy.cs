@@ -131,9 +131,9 @@ namespace Lordetro.Em2s.Application.Hierarchy
         {
             ValidationHelper.IsNotNullOrWhiteSpace(hierarchyName, nameof(hierarchyName));
 
-            // A translator counts as a duplicate only when the hierarchy name, translator type and
-            // node type all match.
-            if (options.Context.GetHierarchyNodeTranslatorRegistrations().Any(a => String.Equals(a.HierarchyName, hierarchyName, StringComparison.OrdinalIgnoreCase) && a.TranslatorType == typeof(TTranslator) && a.HierarchyNodeType == typeof(THierarchyNode)))
+            // A translator counts as a duplicate when the hierarchy name and node type match, whatever
+            // its type, since the lookup takes one translator per node type.
+            if (options.Context.GetHierarchyNodeTranslatorRegistrations().Any(a => String.Equals(a.HierarchyName, hierarchyName, StringComparison.OrdinalIgnoreCase) && a.HierarchyNodeType == typeof(THierarchyNode)))
             {
                 throw new InvalidOperationException($"The hierarchy node translator '{typeof(TTranslator)}' for the node type '{typeof(THierarchyNode)}' on the hierarchy '{hierarchyName}' is already registered");
             }

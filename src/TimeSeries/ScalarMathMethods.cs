@@ -265,7 +265,7 @@ internal static class ScalarMathMethods
                         // the two values as its height.
                         if (order == ScalarMathMethodsIntegralOrder.Trapezis)
                         {
-                            relevantEnd = next.Time;
+                            relevantEnd = next.Time < endTime ? next.Time : endTime;
                             // We use the mean of the two planned value
                             rectangleHeight = (next.Value + data.Value) / 2.0;
                         }

@@ -97,7 +97,7 @@ namespace Lordetro.Em2s.Application.TimeSeries
                 .ToList();
 
             // Should we apply aggregation? If so, use the query time range
-            if (Aggregation != AggregationFunction.None)
+            if (UseAggregation())
             {
                 // Aggregates over the widened, aligned range rather than the caller's range, so
                 // the first and last buckets hold full periods of samples.

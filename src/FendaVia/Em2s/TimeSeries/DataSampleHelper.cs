@@ -214,7 +214,11 @@ namespace FendaVia.Em2s.TimeSeries
                 // The time step is the whole range divided by threshold, e.g. a 10,000 second
                 // range with threshold 1000 gives 10 seconds; a sample further than that from the
                 // last kept point closes the current bucket.
-                if (test.Time - lastSimplifiedDataSample.Time > timeStep)
+                // A change of validity or status also closes the bucket, so the bad value is kept as a
+                // point after the bucket's min and max, in time order.
+                if (test.Time - lastSimplifiedDataSample.Time > timeStep ||
+                    lastSimplifiedDataSample.IsValid != test.IsValid ||
+                    lastSimplifiedDataSample.Status.Name != test.Status.Name)
                 {
                     // end of time range
                     if (min != null)
@@ -252,13 +256,6 @@ namespace FendaVia.Em2s.TimeSeries
                     }
 
                     // add the current time range sample
-                    simplified.Add(test);
-                    lastSimplifiedDataSample = test;
-                }
-                else if (lastSimplifiedDataSample.IsValid != test.IsValid ||
-                         lastSimplifiedDataSample.Status.Name != test.Status.Name)
-                {
-                    // add in order : we want to keep bad values as point even if it is inside a time range
                     simplified.Add(test);
                     lastSimplifiedDataSample = test;
                 }

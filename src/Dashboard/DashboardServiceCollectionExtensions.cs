@@ -9,6 +9,8 @@ using Lordetro.Em2s.Application.Dashboard.Generator.Template;
 using Lordetro.Em2s.Application.Dashboard.Generator.Template.Resolvers;
 using Lordetro.Em2s.Application.Dashboard.Generator.Template.Resolvers.Chart;
 using Lordetro.Em2s.Application.Dashboard.Generator.Template.Resolvers.PieChart;
+using Lordetro.Em2s.Application.Dashboard.Generator.Template.Resolvers.XyChart;
+using Lordetro.Em2s.Application.Dashboard.Generator.Template.Widgets.Chart;
 using Lordetro.Em2s.Application.Dashboard.Generator.Template.Yaml;
 using static FendaVia.Em2s.ValidationHelper;
 
@@ -57,6 +59,62 @@ public static class DashboardServiceCollectionExtensions
         // The generator itself is transient; it is resolved by type from the registration's
         // ImplementationType.
         services.AddTransient<TDashboardGenerator>();
+        // Callers get a generator by its key: GetRequiredKeyedService<IDashboardGenerator>(key).
+        services.AddKeyedTransient<IDashboardGenerator>(generatorKey, (provider, _) => provider.GetRequiredService<TDashboardGenerator>());
+        return services;
+    }
+
+    /// <summary>
+    /// Sets up the generation of dashboards from templates: the resolver registrations the modules
+    /// add to, the <see cref="DashboardGeneratorFromTemplate"/> under
+    /// <see cref="DashboardGeneratorKeys.TemplateGeneratorKey"/>, the YAML template provider with the
+    /// template types of this library, and the default resolvers. A second call changes nothing.
+    /// </summary>
+    public static IServiceCollection AddDashboardTemplateGenerator(this IServiceCollection services)
+    {
+        ValidationHelper.IsNotNull(services, nameof(services));
+        if (services.Any(d => d.ImplementationInstance is DashboardTemplateResolversRegistration))
+        {
+            return services;
+        }
+
+        var registration = new DashboardTemplateResolversRegistration();
+        services.AddSingleton(registration);
+        services.AddDashboardGenerator<DashboardGeneratorFromTemplate>(DashboardGeneratorKeys.TemplateGeneratorKey);
+        services.AddSingleton<IDashboardTemplateProviderFactory, DashboardTemplateProviderFactory>();
+        services.AddSingleton<IDashboardTemplatedStringResolver, DashboardTemplatedStringResolver>();
+        foreach (Type templateBaseType in new[] { typeof(PageTemplateBase), typeof(GridOptionsTemplateBase), typeof(WidgetTemplateBase), typeof(PlotLineBandPositionBase) })
+        {
+            services.AddTransient<IYamlSerializerType>(_ => new YamlSerializerType(templateBaseType));
+        }
+
+        services.AddSingleton<IChartGroupsGenerationContextResolver, GenerationContextResolver>();
+        services.AddSingleton<IChartSeriesGenerationContextResolver, GenerationContextResolver>();
+        services.AddSingleton<IChartPlotBandsGenerationContextResolver, GenerationContextResolver>();
+        services.AddSingleton<IChartPlotLinesGenerationContextResolver, GenerationContextResolver>();
+        services.AddSingleton<IPieChartSeriesGenerationContextResolver, GenerationContextResolver>();
+        services.AddSingleton<IXyChartAxisGenerationContextResolver, GenerationContextResolver>();
+        services.AddSingleton<IChartPeriodResolver, ChartResolver>();
+        services.AddSingleton<IChartPlotLineResolver, ChartResolver>();
+        services.AddSingleton<IChartPlotBandResolver, ChartResolver>();
+        services.AddSingleton<IXyChartAxisColorResolver, DefaultColorResolver>();
+
+        // The keyed defaults, found when no resolver is registered under a template's ResolverKey.
+        (Type Interface, Type Implementation, string? Key)[] defaults =
+        [
+            (typeof(IWidgetResolver), typeof(GenerationContextResolver), null),
+            (typeof(IWidgetGenerationContextEnricher), typeof(WidgetRowGenerationContextEnricher), null),
+            (typeof(IWidgetGenerationContextEnricher), typeof(WidgetColumnGenerationContextEnricher), WidgetColumnGenerationContextEnricher.ResolverKey),
+            (typeof(IChartSeriesColorResolver), typeof(DefaultColorResolver), null),
+            (typeof(IChartPlotBandColorResolver), typeof(DefaultColorResolver), null),
+            (typeof(IChartPlotLineColorResolver), typeof(DefaultColorResolver), null),
+            (typeof(IPieChartSeriesColorResolver), typeof(DefaultColorResolver), null)
+        ];
+        foreach (var (resolverInterface, implementation, key) in defaults)
+        {
+            registration.Register(services, new DashboardTemplateResolversRegistrationOptions(resolverInterface, implementation, key));
+        }
+
         return services;
     }
     

@@ -9,6 +9,7 @@ using Lordetro.Em2s.Application.Audit;
 using Lordetro.Em2s.Application.Authorization;
 using Lordetro.Em2s.Application.BuildingBlocks;
 using Lordetro.Em2s.Application.BuildingBlocks.Modularity;
+using Lordetro.Em2s.Application.Dashboard;
 using Lordetro.Em2s.Application.Hierarchy;
 using Lordetro.Em2s.Application.Modularity.Web;
 using Lordetro.Em2s.Application.Settings;
@@ -103,6 +104,9 @@ public static class Em2sHost
         services.AddSingleton<InMemoryDataSamplesCommentManager>();
         services.AddSingleton<IDataSamplesCommentManager>(sp => sp.GetRequiredService<InMemoryDataSamplesCommentManager>());
         services.AddSingleton<ITimeSeriesDataContainerManager, InMemoryTimeSeriesDataContainerManager>();
+
+        // Dashboards generated from the templates the modules register.
+        services.AddDashboardTemplateGenerator();
     }
 
     /// <summary>Starts the traces and metrics providers with the set-ups the modules registered.</summary>

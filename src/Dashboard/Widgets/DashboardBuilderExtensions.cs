@@ -1,5 +1,6 @@
 using System.Xml;
 using FendaVia.Em2s;
+using Lordetro.Em2s.Application.Extensions;
 
 namespace Lordetro.Em2s.Application.Dashboard.Widgets;
 

@@ -11,6 +11,10 @@ public class DashboardPage
 
     public string ContainerTypeName { get; set; }
 
+    public Guid Id { get; set; }
+
+    public int ColumnCount { get; set; }
+
     public string? Description { get; set; }
 
     public string? Name { get; set; }

@@ -1,4 +1,7 @@
+using Lordetro.Em2s.Application.Dashboard.Generator.Template.Resolvers;
+using Lordetro.Em2s.Application.Dashboard.Generator.Template.Resolvers.Chart;
 using Lordetro.Em2s.Application.Dashboard.Generator.Template.Widgets;
+using Lordetro.Em2s.Application.Dashboard.Widgets;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -17,25 +20,42 @@ namespace Lordetro.Em2s.Application.Dashboard.Generator.Template
         public ICollection<WidgetGroupTemplate> WidgetGroups { get; set; }
 
 
-        internal override IEnumerable<(WidgetGenerationContext widgetGenerationContext, WidgetTemplateBase widgetTemplate)> ResolveWidgetGenerationContextsAndAssignableOutputQuantities<TDashboardTemplate>(DashboardTemplate dashboardTemplate, GenerationContextBase context)
+        public override DashboardPage Build(PageGenerationContext context)
         {
-            // Deferred query; only the first group context is evaluated, by the FirstOrDefault
-            // below.
-            var widgetGroupGenerationContexts = this.WidgetGroups
-                .SelectMany(template => template.ResolveWidgetGenerationContextsAndAssignableOutputQuantities<TDashboardTemplate>(dashboardTemplate, context));
+            // One group context, built from the page's attributes, entity and provider, is shared
+            // by the widgets of every group.
+            var dashboardGenerationWidgetGroupContext = new GenerationContextBuilder<WidgetGroupGenerationContext>()
+                .WithAttributes(context.Attributes)
+                .WithEntityInstance(context.Entity)
+                .WithServiceProvider(context.ServiceProvider)
+                .Build();
 
-            // Null when there are no groups or none yields a context, and that null is passed on
-            // to every widget resolve.
-            var dashboardGenerationWidgetGroupContext = widgetGroupGenerationContexts.FirstOrDefault();
+            var widgetGenerationContextEnricher = context.ServiceProvider
+                .ResolveDashboardTemplateResolver<IWidgetGenerationContextEnricher>(WidgetColumnGenerationContextEnricher.ResolverKey);
 
-            // Looks up the resolver by the concrete page type, so subclasses need a registration
-            // of their own.
-            var widgetResolver = DashboardConstructionRules<TDashboardTemplate, DashboardTemplate>.ResolverRegistrationsPerTemplate
-                .GetWidgetResolver(this.GetType());
+            // Each group is one column WidgetSize wide, placed right of the previous one.
+            var widgets = new List<Widget>();
+            int columnIndex = 0;
+            foreach (var widgetGroup in this.WidgetGroups)
+            {
+                var contexts = widgetGroup.Widgets.SelectMany(template =>
+                    context.ServiceProvider.ResolveDashboardTemplateResolver<IWidgetResolver>(template.ResolverKey)
+                        .Resolve(template, dashboardGenerationWidgetGroupContext)
+                        .Select(widgetContext => (widgetContext, template)));
 
-            return this.WidgetTemplates.SelectMany(template =>
-                widgetResolver.Resolve(template, dashboardGenerationWidgetGroupContext)
-                    .Select(context => (context, template)));
+                var options = new WidgetColumnGenerationContextEnricherOptions
+                {
+                    ColumnSpan = widgetGroup.WidgetSize,
+                    ColumnIndex = columnIndex,
+                    ColumnCount = this.ColumnCount
+                };
+                widgets.AddRange(widgetGenerationContextEnricher.Enrich(contexts, options)
+                    .Select(enriched => enriched.Item2.Build(enriched.Item1))
+                    .Where(widget => widget is not null)!);
+                columnIndex += widgetGroup.WidgetSize;
+            }
+
+            return new DashboardPage { Name = context.Entity.Name, Id = context.Entity.Id, ColumnCount = this.ColumnCount, Widgets = widgets };
         }
     }
 }

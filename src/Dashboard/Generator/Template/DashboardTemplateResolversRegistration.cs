@@ -16,9 +16,14 @@ namespace Lordetro.Em2s.Application.Dashboard.Generator.Template
 
         internal void Register(RuntimeInitializationContext context, DashboardTemplateResolversRegistrationOptions options)
         {
+            Register(context.Services, options);
+        }
+
+        internal void Register(IServiceCollection services, DashboardTemplateResolversRegistrationOptions options)
+        {
             // The implementation is added as transient on every call, including calls whose key is
             // then ignored.
-            context.Services.AddTransient(options.DashboardResolverTypeImplementation, options.DashboardResolverTypeImplementation);
+            services.AddTransient(options.DashboardResolverTypeImplementation, options.DashboardResolverTypeImplementation);
 
             // The first registration for an interface creates the inner map with its key already
             // present, so the check below returns straight away.
@@ -95,9 +100,9 @@ namespace Lordetro.Em2s.Application.Dashboard.Generator.Template
 
             var resolver = dashboardTemplateResolvers.Resolve(options);
 
-            // Casts whatever the provider returns for the resolved type; a null type reaches
-            // GetService as it is.
-            return (TIDashboardResolver)serviceProvider.GetService(resolver);
+            // Casts whatever the provider returns for the resolved type; with no type registered
+            // for the interface the result is null.
+            return resolver is null ? null : (TIDashboardResolver)serviceProvider.GetService(resolver);
         }
 
         [Obsolete("This method is now accessible through the RuntimeInitializationContext.Features.Dashboard() options.")]

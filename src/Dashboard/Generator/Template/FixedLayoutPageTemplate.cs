@@ -37,7 +37,7 @@ public class FixedLayoutPageTemplate : PageTemplateBase
 
         // The page takes its name and id from the entity in the context, so every page built for
         // one entity shares that entity's identity.
-        return new DashboardPage { Name = context.Entity.Name, Id = context.Entity.Id, ColumnCount = ColumnCount, WidgetGroups = widgets };
+        return new DashboardPage { Name = context.Entity.Name, Id = context.Entity.Id, ColumnCount = ColumnCount, Widgets = widgets };
     }
 
     /// <summary>

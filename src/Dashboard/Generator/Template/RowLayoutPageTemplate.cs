@@ -88,16 +88,14 @@ public class RowLayoutPageTemplate : PageTemplateBase
 
             IWidgetGenerationContextEnricher widgetGenerationContextEnricher =
                 context.ServiceProvider.ResolveDashboardTemplateResolver<IWidgetGenerationContextEnricher>(
-                    resolutionKey: null);
-
-            // The widget resolver is picked per template by its ResolverKey. One template can
-            // expand to several widget contexts, for example when it repeats.
-            IWidgetResolver widgetResolver =
-                context.ServiceProvider.ResolveDashboardTemplateResolver<IWidgetResolver, WidgetTemplateBase>(
-                    template => template.ResolverKey);
+                    resolverKey: null);
 
             foreach (WidgetTemplateBase template in widgetGroup.Widgets)
             {
+                // The widget resolver is picked per template by its ResolverKey. One template can
+                // expand to several widget contexts, for example when it repeats.
+                IWidgetResolver widgetResolver =
+                    context.ServiceProvider.ResolveDashboardTemplateResolver<IWidgetResolver>(template.ResolverKey);
                 // Each resolved context is paired with the template it came from so the right
                 // template builds each context after enrichment.
                 var ads = widgetResolver.Resolve(template, dashboardGenerationWidgetGroupContext).Select(context => (context, template));
@@ -111,20 +109,20 @@ public class RowLayoutPageTemplate : PageTemplateBase
             IList<(WidgetGenerationContext WidgetGenerationContext, WidgetTemplateBase template)> enrichedContexts =
                 EnrichContexts(widgetGroup, widgetGenerationContextEnricher, widgetsSequence, rowIndex);
 
-            // rowIndex increases once for each distinct row the enricher produced. For example, a
-            // group that spans rows 0 and 1 moves the next group to start at row 2.
+            // rowIndex moves by the group's WidgetSize for each distinct row the enricher produced.
+            // For example, a group of size 2 laid on rows 0 and 2 moves the next group to row 4.
             foreach (IGrouping<int, (WidgetGenerationContext WidgetGenerationContext, WidgetTemplateBase template)> group in
                      enrichedContexts.GroupBy(t => t.WidgetGenerationContext.RowIndex).OrderBy(t => t.Key))
             {
                 List<Widget> widgetsOnWidgetGroup = GetWidgetsOnGroup(group.ToList());
                 widgetGroups.AddRange(widgetsOnWidgetGroup);
-                rowIndex++;
+                rowIndex += widgetGroup.WidgetSize;
             }
         }
 
         #endregion
 
         // All rows from all groups are flattened into one widget list on the page.
-        return new DashboardPage { Name = context.Entity.Name, Id = context.Entity.Id, ColumnCount = ColumnCount, WidgetGroups = widgetGroups };
+        return new DashboardPage { Name = context.Entity.Name, Id = context.Entity.Id, ColumnCount = ColumnCount, Widgets = widgetGroups };
     }
 }

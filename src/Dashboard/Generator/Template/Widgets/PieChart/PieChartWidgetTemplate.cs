@@ -95,13 +95,6 @@ public class PieChartWidgetTemplate : WidgetTemplateBase
                     continue;
                 }
 
-                // Once a data source has resolved, this flag stops the rest of this template's
-                // contexts, including the current one.
-                if (seriesTemplate.DataSource.HideIfNotConfigured)
-                {
-                    break;
-                }
-
                 string label = textResolver.Resolve(seriesTemplate.Label, widgetDataSourceGenerationContext.Entity);
 
                 // An empty label falls back to the time series name.

@@ -58,10 +58,10 @@ public class XyChartWidgetTemplate : WidgetTemplateBase
         {
             IEnumerable<XyAxis> xyAxes = BuildXyAxis(context, template, contextResolver, xyChartAxisNextAvailableIndex);
             yAxes.AddRange(xyAxes);
-            // The index is set to this template's count rather than added to it. For example, with
-            // templates giving 2 and 3 axes, the second starts at 2 and the next would start at 3,
-            // not 5. The lazy sequence is enumerated again here, which resolves it a second time.
-            xyChartAxisNextAvailableIndex = xyAxes.Count();
+            // The index moves on by this template's count. For example, with templates giving 2 and
+            // 3 axes, the second starts at 2 and the next at 5. The lazy sequence is enumerated
+            // again here, which resolves it a second time.
+            xyChartAxisNextAvailableIndex += xyAxes.Count();
         }
 
         #endregion
@@ -94,8 +94,8 @@ public class XyChartWidgetTemplate : WidgetTemplateBase
         XyChartAxisTemplateBase axisTemplate,
         int xyChartAxisNextAvailableIndex)
     {
-        // The resolver is chosen by the X axis data source type even when a Y axis is being built.
-        var dataSourceResolver = context.ServiceProvider.ResolveDashboardTemplateResolver<IWidgetDataSourceResolver>(X.DataSource.GetType().Name);
+        // The resolver is chosen by the data source type of the axis being built.
+        var dataSourceResolver = context.ServiceProvider.ResolveDashboardTemplateResolver<IWidgetDataSourceResolver>(axisTemplate.DataSource.GetType().Name);
         WidgetScalarDataSource widgetScalarDataSource = dataSourceResolver.Resolve(context, axisTemplate.DataSource);
         IDashboardTemplatedStringResolver resolver = context.ServiceProvider.GetRequiredService<IDashboardTemplatedStringResolver>();
 

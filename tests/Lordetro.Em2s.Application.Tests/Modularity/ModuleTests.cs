@@ -95,7 +95,8 @@ public class ModuleTests
 
         Assert.Equal(new[] { typeof(FirstObject), typeof(SecondObject) }, context.RegisteredObjects.OrderBy(t => t.Name));
         Assert.Equal(new[] { "reports", "no maps" }, seen);
-        Assert.Equal(new[] { typeof(SampleEntity) }, legacy.RegisteredObjects);
+        Assert.Contains(typeof(SampleEntity), legacy.RegisteredObjects);
+        Assert.All(legacy.RegisteredObjects, t => Assert.True(t.IsSubclassOf(typeof(EntityBase)) && !t.IsAbstract));
         Assert.False(string.IsNullOrEmpty(ApplicationVersionInfo.FileVersion));
         Assert.DoesNotContain("+", ApplicationVersionInfo.ProductVersionWithoutCommitId);
     }

@@ -23,5 +23,5 @@ public class PublicationEntityDataSource<T>(IEntityStore entityStore) : IDataSou
 	/// A non-GUID id makes Guid.Parse throw FormatException before the store is queried, so the
 	/// returned task never completes with a result.
 	/// </summary>
-	public Task<object> GetDataAsync(IPublicationRequestContext context, string id, CancellationToken cancellationToken = default) => Task.FromResult<object>(entityStore.TryGetEntity(Guid.Parse(id)));
+	public Task<object> GetDataAsync(IPublicationRequestContext context, string id, CancellationToken cancellationToken = default) => Task.FromResult<object>(entityStore.TryGetEntity(Guid.Parse(id)) is T entity ? entity : null);
 }

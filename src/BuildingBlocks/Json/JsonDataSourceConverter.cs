@@ -54,7 +54,7 @@ public class JsonDataSourceConverter : JsonConverterFactory
         private readonly System.Collections.Immutable.ImmutableDictionary<string, Type> dataSourcesTypesByName;
 
         public DataSourceJsonInnerConverter(
-            IList<Em2sDataSourceRegistration> registrations
+            IEnumerable<Em2sDataSourceRegistration> registrations
         )
         {
             this.dataSourcesTypesByName = registrations.ToImmutableDictionary(

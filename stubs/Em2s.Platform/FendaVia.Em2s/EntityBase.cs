@@ -27,7 +27,7 @@ public abstract class EntityBase : IEntityBase
 
     public EntityBase Parent { get; set; }
 
-    public Collection<AttachedProperty> AttachedProperties { get; set; }
+    public Collection<AttachedProperty> AttachedProperties { get; set; } = new();
 
     public bool TryGetAttachedProperty(Type attachedPropertyType, out AttachedProperty attachedProperty)
     {

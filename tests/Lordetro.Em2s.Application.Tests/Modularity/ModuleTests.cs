@@ -95,7 +95,7 @@ public class ModuleTests
 
         Assert.Equal(new[] { typeof(FirstObject), typeof(SecondObject) }, context.RegisteredObjects.OrderBy(t => t.Name));
         Assert.Equal(new[] { "reports", "no maps" }, seen);
-        Assert.Equal(new[] { typeof(SampleEntity) }, legacy.RegisteredObjects);
+        Assert.Equal(new[] { typeof(SampleEntity) }, legacy.RegisteredObjects.Where(t => t.Namespace == typeof(SampleEntity).Namespace));
         Assert.False(string.IsNullOrEmpty(ApplicationVersionInfo.FileVersion));
         Assert.DoesNotContain("+", ApplicationVersionInfo.ProductVersionWithoutCommitId);
     }

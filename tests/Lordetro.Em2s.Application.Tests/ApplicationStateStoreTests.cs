@@ -32,10 +32,10 @@ public class ApplicationStateStoreTests
     public async Task M4_a_value_expires_after_its_time_to_live()
     {
         using var store = CreateStore();
-        store.Set("session", "token", "t", TimeSpan.FromMilliseconds(50));
+        store.Set("session", "token", "t", TimeSpan.FromMilliseconds(500));
 
         Assert.True(store.TryGetValue("session", "token", out string _));
-        await Task.Delay(150);
+        await Task.Delay(800);
         Assert.False(store.TryGetValue("session", "token", out string _));
     }
 

@@ -68,7 +68,7 @@ internal abstract class AcquisitionTaskExecutionOptionsBase
         // times stay at their defaults.
         this.TimeSeriesSources = this.InitTimeSeriesSources();
 
-        this.GlobalStartTime = this.TimeSeriesSources.Min(ts => ts.StartTime);
+        this.GlobalStartTime = this.TimeSeriesSources.Min(ts => (DateTime?)ts.StartTime);
 
         // With no sources, the end time falls back to the current UTC time rounded by
         // RoundToSeconds. Otherwise it is the latest end, e.g. ends at 10:00 and 12:00 give 12:00.

@@ -97,6 +97,8 @@ public static class Em2sHost
 
         // Time series, their computation and the services reading them.
         services.AddSingleton<ITimeService, SystemTimeService>();
+        services.AddSingleton<InMemoryTimeSeriesDependencies>();
+        services.AddSingleton<ITimeSeriesDependencies>(sp => sp.GetRequiredService<InMemoryTimeSeriesDependencies>());
         services.AddSingleton<IComputeManager, InMemoryComputeManager>();
         services.AddSingleton<IComputeDispatcherSessionFactory, ComputeDispatcherSessionFactory>();
         services.AddSingleton<IFormattedDataSampleConverter, DefaultFormattedDataSampleConverter>();

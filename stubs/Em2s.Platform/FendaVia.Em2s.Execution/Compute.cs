@@ -1,6 +1,6 @@
 // Stand-in for platform types: the compute manager, which runs the compute methods of time series
-// over the intervals it is given, and its options and results. The in-memory manager stores the
-// computed samples in the series. Only what this project calls.
+// over the intervals it is given and of the series computed from them, and its options and results.
+// The in-memory manager stores the computed samples in the series. Only what this project calls.
 using FendaVia.Em2s.TimeSeries;
 using FendaVia.Em2s.TimeSeries.ForecastData;
 
@@ -81,12 +81,20 @@ public class ComputeManagerFaultedTimeSeries
 }
 
 /// <summary>
-/// Runs, in the order given, the compute method of each enabled time series over its interval and
-/// stores the samples it gives in the series (as data of the forecast, when one is set). A failing
-/// series is reported and the others still run.
+/// Runs the compute method of each enabled time series given over its interval, then of the series
+/// computed from them (as the dependencies registered say) over the span of their sources' intervals,
+/// each after its sources, and stores the samples they give in the series (as data of the forecast,
+/// when one is set). A failing series is reported and the others still run.
 /// </summary>
 public class InMemoryComputeManager : IComputeManager
 {
+    private readonly InMemoryTimeSeriesDependencies dependencies;
+
+    public InMemoryComputeManager(InMemoryTimeSeriesDependencies dependencies = null)
+    {
+        this.dependencies = dependencies;
+    }
+
     public ComputeResults Compute(ComputeOptionsBase options)
     {
         ValidationHelper.IsNotNull(options, nameof(options));
@@ -96,9 +104,8 @@ public class InMemoryComputeManager : IComputeManager
         }
 
         var results = new ComputeResults();
-        foreach (var interval in inputOptions.TimeSeries)
+        foreach (var (timeSeries, startTime, endTime) in Plan(inputOptions.TimeSeries))
         {
-            var timeSeries = interval.TimeSeries;
             if (timeSeries.IsDisabled || timeSeries.ComputeMethod == null)
             {
                 continue;
@@ -106,8 +113,7 @@ public class InMemoryComputeManager : IComputeManager
 
             try
             {
-                timeSeries.ComputeMethod.Run(timeSeries, interval.StartTime, interval.EndTime,
-                    inputOptions.Forecast, options.DeletePreviousDataSamples);
+                timeSeries.ComputeMethod.Run(timeSeries, startTime, endTime, inputOptions.Forecast, options.DeletePreviousDataSamples);
                 results.ComputedTimeSeries.Add(timeSeries);
             }
             catch (Exception e)
@@ -117,5 +123,35 @@ public class InMemoryComputeManager : IComputeManager
         }
 
         return results;
+    }
+
+    /// <summary>The series to compute with their intervals, each one after the series it is computed from.</summary>
+    private List<(TimeSeriesBase TimeSeries, DateTime StartTime, DateTime EndTime)> Plan(IEnumerable<InputTimeSeriesComputeInterval> intervals)
+    {
+        var plan = new List<(TimeSeriesBase TimeSeries, DateTime StartTime, DateTime EndTime)>();
+        foreach (var interval in intervals)
+        {
+            Add(plan, interval.TimeSeries, interval.StartTime, interval.EndTime);
+        }
+
+        return plan;
+    }
+
+    private void Add(List<(TimeSeriesBase TimeSeries, DateTime StartTime, DateTime EndTime)> plan, TimeSeriesBase timeSeries, DateTime startTime, DateTime endTime)
+    {
+        // A series met again moves after the series that led to it, with its interval widened.
+        var index = plan.FindIndex(p => p.TimeSeries == timeSeries);
+        if (index >= 0)
+        {
+            startTime = startTime < plan[index].StartTime ? startTime : plan[index].StartTime;
+            endTime = endTime > plan[index].EndTime ? endTime : plan[index].EndTime;
+            plan.RemoveAt(index);
+        }
+
+        plan.Add((timeSeries, startTime, endTime));
+        foreach (var dependent in dependencies?.GetDependents(timeSeries) ?? Array.Empty<TimeSeriesBase>())
+        {
+            Add(plan, dependent, startTime, endTime);
+        }
     }
 }

@@ -59,6 +59,31 @@ public interface ITimeSeriesDependencies
     void Register(TimeSeriesBase target, params TimeSeriesBase[] sources);
 }
 
+/// <summary>Holds the dependencies registered on it: which time series are computed from which.</summary>
+public class InMemoryTimeSeriesDependencies : ITimeSeriesDependencies
+{
+    private readonly List<(TimeSeriesBase Target, TimeSeriesBase Source)> links = new();
+
+    public void Register(TimeSeriesBase target, params TimeSeriesBase[] sources)
+    {
+        ValidationHelper.IsNotNull(target, nameof(target));
+        ValidationHelper.IsNotNull(sources, nameof(sources));
+        lock (links)
+        {
+            links.AddRange(sources.Select(source => (target, source)));
+        }
+    }
+
+    /// <summary>The time series computed directly from <paramref name="source"/>.</summary>
+    public IReadOnlyList<TimeSeriesBase> GetDependents(TimeSeriesBase source)
+    {
+        lock (links)
+        {
+            return links.Where(l => l.Source == source).Select(l => l.Target).Distinct().ToList();
+        }
+    }
+}
+
 /// <summary>The input samples a compute method reads.</summary>
 public class TimeSeriesInputsDataSamples
 {

@@ -95,7 +95,9 @@ public class ModuleTests
 
         Assert.Equal(new[] { typeof(FirstObject), typeof(SecondObject) }, context.RegisteredObjects.OrderBy(t => t.Name));
         Assert.Equal(new[] { "reports", "no maps" }, seen);
-        Assert.Equal(new[] { typeof(SampleEntity) }, legacy.RegisteredObjects);
+        // Every entity type of the test assembly is registered, those of other areas' tests too.
+        Assert.Contains(typeof(SampleEntity), legacy.RegisteredObjects);
+        Assert.All(legacy.RegisteredObjects, t => Assert.True(typeof(EntityBase).IsAssignableFrom(t) && !t.IsAbstract));
         Assert.False(string.IsNullOrEmpty(ApplicationVersionInfo.FileVersion));
         Assert.DoesNotContain("+", ApplicationVersionInfo.ProductVersionWithoutCommitId);
     }

@@ -69,8 +69,9 @@ public sealed class ApplicationStateStore : IDisposable
         {
             EvictionCallback = (k, _, reason, _) =>
             {
-                // Receives the combined key; a replaced entry stays listed for its new value.
-                if (reason != EvictionReason.Replaced)
+                // Receives the combined key; a replaced entry stays listed for its new value, and
+                // Remove and ClearRegion keep the list themselves (this callback may run after a new Set).
+                if (reason != EvictionReason.Replaced && reason != EvictionReason.Removed)
                 {
                     RemoveKeyFromRegionKeys($"{RegionKeysPrefix}_{region}", k);
                 }

@@ -9,7 +9,7 @@ public class ApplicationStateStoreTests
     private static ApplicationStateStore CreateStore() => new(Options.Create(new MemoryCacheOptions()));
 
     [Fact]
-    public void M4_values_are_kept_by_region_and_key_until_removed_or_cleared()
+    public async Task M4_values_are_kept_by_region_and_key_until_removed_or_cleared()
     {
         using var store = CreateStore();
         store.Initialize("users", new Dictionary<string, int> { ["a"] = 1, ["b"] = 2 });
@@ -26,6 +26,17 @@ public class ApplicationStateStoreTests
         Assert.False(store.TryGetValue<int>("users", "a", out _));
         Assert.True(store.TryGetValue("other", "a", out int other));
         Assert.Equal(10, other);
+
+        // Entries set again after a removal are cleared too, once the late eviction callbacks ran.
+        store.Initialize("rates", new Dictionary<string, double> { ["EUR"] = 1.0, ["USD"] = 1.1 });
+        store.Initialize("rates", new Dictionary<string, double> { ["EUR"] = 1.2, ["USD"] = 1.4 });
+        store.Remove("rates", "EUR");
+        store.Set("rates", "EUR", 1.3);
+        await Task.Delay(100);
+        store.ClearRegion("rates");
+
+        Assert.False(store.TryGetValue<double>("rates", "EUR", out _));
+        Assert.False(store.TryGetValue<double>("rates", "USD", out _));
     }
 
     [Fact]

@@ -159,7 +159,10 @@ public class AuthTests
             .AddChild(MenuItemIframe.Create(LocalizableString.FromString("Map"), context)
                 .WithIframeContent(new IframeContent { Url = new Uri("https://maps.example/") })
                 .WithIconImg("map.svg")
-                .WithRoles(MeterRoles.MeterAdmin));
+                .WithRoles(MeterRoles.MeterAdmin))
+            .AddChild(MenuItemRouterLink.Create(LocalizableString.FromString("Comments"), context)
+                .WithRouterLink("/meters/comments")
+                .WithProfilesPermissions(Node, "CommentMeters"));
 
         var json = JsonSerializer.Serialize(menu, MenuJson);
         var read = JsonSerializer.Deserialize<MenuItemBase>(json, MenuJson);
@@ -174,6 +177,7 @@ public class AuthTests
         Assert.False(await list.IsGrantedAsync(new GrantingChecker(Guid.NewGuid(), ShellModule.Read.Id, ShellModule.Edit.Id)));
         Assert.False(await menu.Children[1].IsGrantedAsync(new GrantingChecker(Node, "role.CoreModule.Administrator")));
         Assert.True(await menu.Children[1].IsGrantedAsync(new GrantingChecker(Node, "role.ShellModule.MeterAdmin")));
+        Assert.True(await menu.Children[2].IsGrantedAsync(new GrantingChecker(Node, "permission.ShellModule.CommentMeters")));
         var group = Assert.IsType<MenuItemGroup>(read);
         Assert.Equal(("meters", "Meters", MenuCategory.Workspace), (group.Id, group.Label.Value, group.Category));
     }

@@ -16,7 +16,7 @@ using Microsoft.Extensions.DependencyInjection;
 
 namespace Lordetro.Em2s.Application.Tests.Auth;
 
-public enum MeterProfiles { MeterReader }
+public enum MeterProfiles { MeterReader, MeterCommenter, MeterSupervisor }
 
 public enum MeterRoles { MeterAdmin }
 
@@ -59,6 +59,8 @@ public class ShellModule : ModuleBase
     protected override void OnConfigureAuthorization(IAuthorizationConfigurationContext context)
     {
         context.AddProfile(MeterProfiles.MeterReader, LocalizableString.FromString("Meter reader"), Edit);
+        context.AddProfile(MeterProfiles.MeterCommenter, LocalizableString.FromString("Meter commenter"), ProfilePermission.Create<ShellModule>("CommentMeters", LocalizableString.FromString("Comment")));
+        context.AddProfile(MeterProfiles.MeterSupervisor, LocalizableString.FromString("Meter supervisor"), ProfilePermission.Create<ShellModule>("CommentMeters", LocalizableString.FromString("Comment")));
         context.AddRole(MeterRoles.MeterAdmin, LocalizableString.FromString("Meter administrator"), Read);
         context.GrantPermissionsForRole(PlatformRoles.Administrator, Read);
     }

@@ -351,6 +351,10 @@ public class TimeSeriesTests
         Assert.Equal(simplified.Select(s => s.Time).OrderBy(t => t), simplified.Select(s => s.Time));
         Assert.Single(simplified, s => !s.IsValid);
         Assert.Equal(T0.AddSeconds(40), simplified[^1].Time);
+
+        // The last time range keeps its min and max.
+        var peakNearTheEnd = Enumerable.Range(0, 3000).Select(s => DataSample.Create(T0.AddSeconds(s), s == 2998 ? 1000.0 : s % 5)).ToArray();
+        Assert.Contains(DataSampleHelper.SimplifyDataSample(T0, T0.AddSeconds(2999), peakNearTheEnd), s => s.Value == 1000);
     }
 
     [Fact]

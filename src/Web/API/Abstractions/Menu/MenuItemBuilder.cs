@@ -400,7 +400,7 @@ public abstract class MenuItemBuilder
                                  .RunSynchronously(async () => await authorizationProvider.GetProfilesAsync())
                                  .SelectMany(s => s.Permissions)
                                  .Where(permission => profilePermissions.Contains(permission.Name))
-                                 .Distinct();
+                                 .DistinctBy(permission => permission.Name);
 
         // Counting enumerates the deferred query, and returning it means callers enumerate it
         // again.

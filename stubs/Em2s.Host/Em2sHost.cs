@@ -1,5 +1,6 @@
 // Stand-in for the platform runtime's host: it sets up the platform services, instantiates the modules
 // from their definitions, calls their hooks in order and joins them to ASP.NET Core.
+using System.Reflection;
 using FendaVia.Em2s.Configuration;
 using FendaVia.Em2s.Execution;
 using FendaVia.Em2s.Hierarchies;
@@ -16,8 +17,11 @@ using Lordetro.Em2s.Application.Settings;
 using Lordetro.Em2s.Application.TimeSeries;
 using Lordetro.Em2s.Application.Web.API.Abstractions.Hierarchy;
 using Lordetro.Em2s.Bus;
+using Microsoft.AspNetCore.Authentication;
+using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Logging;
 
 namespace FendaVia.Em2s.Runtime.Hosting;
 
@@ -45,11 +49,19 @@ public static class Em2sHost
         builder.Services.AddSingleton<IAuthorizationProvider>(authorization);
         for (var i = 0; i < instances.Count; i++)
         {
-            instances[i].ConfigureAuthorization(authorization.ForModule(modules[i].Name));
+            // Named as the library names a module's permissions, profiles and roles.
+            var type = instances[i].GetType();
+            instances[i].ConfigureAuthorization(authorization.ForModule(type.GetCustomAttribute<ApplicationModuleAttribute>(false)?.Name ?? type.Name));
         }
 
         AddObservability(builder.Services, context);
         builder.Services.AddHostedService<StartupTaskRunner>();
+        builder.Services.AddSingleton<ScheduledTaskRunner>();
+        builder.Services.AddHostedService(sp => sp.GetRequiredService<ScheduledTaskRunner>());
+        builder.Services.AddAuthentication(NoSignInAuthenticationHandler.SchemeName)
+            .AddScheme<AuthenticationSchemeOptions, NoSignInAuthenticationHandler>(NoSignInAuthenticationHandler.SchemeName, null);
+        builder.Services.AddAuthorization();
+        builder.Services.AddSingleton<IAuthorizationPolicyProvider, GrantPolicyProvider>();
 
         var mvc = builder.Services.AddControllers(options => options.Filters.Add<LicenseCheckerFilter>());
         instances.ForEach(m => m.ConfigureMvc(mvc));
@@ -57,6 +69,8 @@ public static class Em2sHost
         var app = builder.Build();
         app.UseOpenApi();
         app.UseRouting();
+        app.UseAuthentication();
+        app.UseAuthorization();
         // Endpoints come before the modules' pipelines: a UI served at "/" would otherwise take /api.
         app.UseEndpoints(endpoints =>
         {
@@ -69,7 +83,9 @@ public static class Em2sHost
         app.Lifetime.ApplicationStarted.Register(() =>
         {
             instances.ForEach(m => m.RuntimeStarted(new RuntimeStartedContext(app.Services)));
+            ValidateConfigurationVersion(app.Services);
             instances.ForEach(m => m.RuntimeVersionStarted(new RuntimeVersionStartedContext(app.Services)));
+            app.Services.GetRequiredService<ScheduledTaskRunner>().Start();
         });
         return app;
     }
@@ -128,6 +144,18 @@ public static class Em2sHost
         if (context.MetricsConfigurations.Count > 0)
         {
             openTelemetry.WithMetrics(metrics => context.MetricsConfigurations.ForEach(configure => configure(metrics)));
+        }
+    }
+
+    /// <summary>Runs each registered validator over the entity store and logs the errors they add.</summary>
+    private static void ValidateConfigurationVersion(IServiceProvider services)
+    {
+        using var scope = services.CreateScope();
+        var logger = scope.ServiceProvider.GetRequiredService<ILoggerFactory>().CreateLogger(typeof(Em2sHost));
+        var context = new LoggingValidationContext(scope.ServiceProvider.GetRequiredService<IEntityStore>(), logger);
+        foreach (var validator in scope.ServiceProvider.GetServices<IConfigurationVersionValidator>())
+        {
+            validator.Validate(context);
         }
     }
 

@@ -17,13 +17,30 @@ internal static class TestHost
 
     public static async Task<WebApplication> StartAsync(Dictionary<string, string> settings, params ModuleDefinition[] modules)
     {
+        var app = Build(settings, modules);
+        await app.StartAsync();
+        return app;
+    }
+
+    /// <summary>Builds the application without starting it, so that entities can be stored before the version starts.</summary>
+    public static WebApplication Build(Dictionary<string, string> settings, params ModuleDefinition[] modules)
+    {
         var builder = WebApplication.CreateBuilder();
         builder.WebHost.UseTestServer();
         builder.Logging.ClearProviders();
         builder.Configuration.AddInMemoryCollection(settings ?? new Dictionary<string, string>());
-        var app = Em2sHost.Build(builder, modules);
-        await app.StartAsync();
-        return app;
+        return Em2sHost.Build(builder, modules);
+    }
+
+    /// <summary>Waits up to five seconds for a condition that background work makes true.</summary>
+    public static async Task<bool> EventuallyAsync(Func<bool> condition)
+    {
+        for (var i = 0; i < 100 && !condition(); i++)
+        {
+            await Task.Delay(50);
+        }
+
+        return condition();
     }
 }
 
@@ -50,5 +67,14 @@ internal sealed class RecordingLogger : ILogger
     private sealed class Scope(Action dispose) : IDisposable
     {
         public void Dispose() => dispose();
+    }
+}
+
+internal sealed class RecordingLoggerProvider(RecordingLogger logger) : ILoggerProvider
+{
+    public ILogger CreateLogger(string categoryName) => logger;
+
+    public void Dispose()
+    {
     }
 }

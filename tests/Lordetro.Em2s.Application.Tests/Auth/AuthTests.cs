@@ -1,3 +1,4 @@
+using System.Net;
 using System.Security.Claims;
 using System.Text.Json;
 using System.Text.Json.Serialization;
@@ -16,6 +17,8 @@ using Lordetro.Em2s.Application.Notification;
 using Lordetro.Em2s.Application.Search;
 using Lordetro.Em2s.Application.Settings;
 using Lordetro.Em2s.Application.Web.API.Abstractions.Menu;
+using Microsoft.AspNetCore.Mvc;
+using Microsoft.AspNetCore.TestHost;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Options;
@@ -24,7 +27,22 @@ using Xunit;
 namespace Lordetro.Em2s.Application.Tests.Auth;
 
 [ApplicationModule("Metering")]
-public class NamedModule : ModuleBase { }
+public class NamedModule : ModuleBase
+{
+    protected override void OnConfigureMvc(IMvcBuilder builder) => builder.AddApplicationPart(typeof(NamedModule).Assembly);
+
+    protected override void OnConfigureAuthorization(IAuthorizationConfigurationContext context) =>
+        context.AddRole(MeterRoles.MeterAdmin, LocalizableString.FromString("Meter administrator"));
+}
+
+[ApiController]
+[Route("api/granted")]
+public class GrantedController : ControllerBase
+{
+    [HttpGet]
+    [Grant(PlatformRoles.Administrator)]
+    public string Get() => "granted";
+}
 
 public class AuthTests
 {
@@ -59,6 +77,16 @@ public class AuthTests
     }
 
     [Fact]
+    public async Task A1_the_host_catalogues_a_module_under_its_application_module_name()
+    {
+        await using var app = await TestHost.StartAsync(ModuleDefinition.Create<NamedModule>());
+
+        var role = await app.Services.GetRequiredService<IAuthorizationProvider>().GetRoleAsync(nameof(MeterRoles.MeterAdmin));
+
+        Assert.Equal(RoleDefinition.Create<NamedModule>(MeterRoles.MeterAdmin, LocalizableString.FromString("M")).Id, role.Id);
+    }
+
+    [Fact]
     public void A1_roles_are_administrator_roles_only_for_the_platform_administrator()
     {
         Assert.False(RoleDefinition.Create("M", PlatformRoles.User, LocalizableString.FromString("U")).IsAdminRole);
@@ -84,6 +112,16 @@ public class AuthTests
         Assert.Equal("permission.X.Y", new GrantAttribute("permission.X.Y").Policy);
     }
 #pragma warning restore CS0618
+
+    [Fact]
+    public async Task A2_a_granted_action_answers_401_to_an_anonymous_caller()
+    {
+        await using var app = await TestHost.StartAsync(ModuleDefinition.Create<NamedModule>());
+
+        var response = await app.GetTestClient().GetAsync("/api/granted");
+
+        Assert.Equal(HttpStatusCode.Unauthorized, response.StatusCode);
+    }
 
     [Fact]
     public void A3_authorization_snapshot_knows_its_roles_and_administrators()

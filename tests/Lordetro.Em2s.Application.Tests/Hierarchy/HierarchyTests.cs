@@ -23,6 +23,7 @@ using Lordetro.Em2s.Application.Web.API.Hierarchy;
 using Lordetro.Em2s.Configuration.Services;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Logging;
 using Xunit;
 
 namespace Lordetro.Em2s.Application.Tests.Hierarchy;
@@ -249,9 +250,11 @@ public class HierarchyTests
     }
 
     [Fact]
-    public async Task H6_a_parent_cycle_among_hierarchy_entities_is_reported_by_the_validator()
+    public async Task H6_a_parent_cycle_among_hierarchy_entities_is_logged_when_the_host_validates_the_version()
     {
-        await using var app = await StartAsync();
+        var logger = new RecordingLogger();
+        await using var app = TestHost.Build(null, ModuleDefinition.Create<HierarchyModule>(),
+            SetupModule.Define(c => c.Services.AddSingleton<ILoggerProvider>(new RecordingLoggerProvider(logger))));
         var store = app.Services.GetRequiredService<InMemoryEntityStore>();
         var area = new Area { Name = "North" };
         var (s1, s2, s3) = (new Site { Name = "S1", Parent = area }, new Site { Name = "S2" }, new MainSite { Name = "S3" });
@@ -259,13 +262,13 @@ public class HierarchyTests
         var (m1, m2) = (new Meter { Name = "M1" }, new Meter { Name = "M2" });
         (m1.Parent, m2.Parent) = (m2, m1);
         store.Add(area, s1, s2, s3, m1, m2);
-        var context = new ValidationContext(store);
 
-        Assert.IsType<HierarchyDependencyGraphValidator>(Assert.Single(app.Services.GetServices<IConfigurationVersionValidator>())).Validate(context);
+        await app.StartAsync();
         s3.Parent = area;
         var none = app.Services.GetRequiredService<IHierarchyDependencyGraph>().FindCycles(store);
 
-        Assert.Equal(new[] { "Cycle reported in the dependency graph of the S2 parent" }, context.Errors);
+        Assert.Equal(new[] { "Configuration version validation error: Cycle reported in the dependency graph of the S2 parent" },
+            logger.Entries.Where(e => e.Level == LogLevel.Error).Select(e => e.Message));
         Assert.Empty(none);
     }
 
@@ -411,15 +414,6 @@ public class HierarchyTests
         public IEntitiesIconCssClassContainer EntitiesIconCssClassContainer => this;
 
         public string GetIconCssClass(EntityBase entity) => "icon-" + entity.GetType().Name;
-    }
-
-    private sealed class ValidationContext(IEntityStore store) : IConfigurationVersionValidationContext
-    {
-        public List<string> Errors { get; } = new();
-
-        public IEntityStore EntityStore => store;
-
-        public void AddError(string message) => Errors.Add(message);
     }
 
     private sealed class StoreRepository(IEntityStore store) : IConfigurationRepository

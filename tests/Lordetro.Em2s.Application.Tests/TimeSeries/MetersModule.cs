@@ -61,15 +61,6 @@ public sealed class FixedTimeService(DateTime now) : ITimeService
     public DateTime GetCurrentUtcTime() => now;
 }
 
-internal sealed class RecordingLoggerProvider(RecordingLogger logger) : ILoggerProvider
-{
-    public ILogger CreateLogger(string categoryName) => logger;
-
-    public void Dispose()
-    {
-    }
-}
-
 /// <summary>Twice the samples of another series.</summary>
 public class DoubleOf(ScalarTimeSeries source) : ComputeMethodBase<double>
 {

@@ -221,8 +221,9 @@ public class TimeSeriesTests
     [Fact]
     public async Task T8_a_connector_module_acquires_in_weekly_steps_computes_and_publishes_each_step()
     {
-        await using var app = await TestHost.StartAsync(ModuleDefinition.Create<MetersModule>());
+        await using var app = TestHost.Build(null, ModuleDefinition.Create<MetersModule>());
         var (connector, _, doubled) = SeedAcquisition(app);
+        await app.StartAsync();
 
         var task = Assert.Single(app.Services.GetRequiredService<TaskRegistrationContext>().Tasks, t => (string)t.Name == "Meters");
         task.Run(new TaskExecutionContext(app.Services), app.Services);
@@ -239,9 +240,10 @@ public class TimeSeriesTests
     [Fact]
     public async Task T9_scheduler_registers_tasks_configured_tasks_and_scheduled_computations()
     {
-        await using var app = await TestHost.StartAsync(ModuleDefinition.Create<MetersModule>());
+        await using var app = TestHost.Build(null, ModuleDefinition.Create<MetersModule>());
         var scheduled = new ExportTask { Name = "Export", Scheduler = new TaskSchedule { Period = TimeSpan.FromMinutes(15) } };
         app.Services.GetRequiredService<InMemoryEntityStore>().Add(scheduled, new ExportTask { Name = "Manual" });
+        await app.StartAsync();
 
         var tasks = app.Services.GetRequiredService<TaskRegistrationContext>().Tasks;
         tasks[1].Run(new TaskExecutionContext(app.Services), app.Services);
@@ -250,6 +252,31 @@ public class TimeSeriesTests
         Assert.Equal((TimeSpan.FromMinutes(15), false, scheduled.Id, 1), (tasks[1].Options.Period, tasks[1].Options.AllowConcurrentExecution, tasks[1].Options.UniqueId, scheduled.Runs));
         Assert.Equal(typeof(DoubleOf), Assert.Single(app.Services.GetServices<ScheduledComputationRegistration>()).Type);
         Assert.Contains(typeof(ExportTask), app.Services.GetRequiredService<RuntimeInitializationContext>().RegisteredObjects);
+    }
+
+    [Fact]
+    public async Task T8_a_connector_set_to_acquire_when_the_version_starts_is_acquired_by_the_host_scheduler()
+    {
+        await using var app = TestHost.Build(null, ModuleDefinition.Create<MetersModule>());
+        var (connector, _, _) = SeedAcquisition(app);
+        connector.AttachedProperties.Add(new DataConnectorStartupSettings { TriggerAcquisitionWhenVersionStart = true });
+
+        await app.StartAsync();
+
+        Assert.True(await TestHost.EventuallyAsync(() => connector.Calls.Count == 2));
+        Assert.Equal((Now.AddDays(-10), Now), (connector.Calls[0].Start.Value, connector.Calls[^1].End));
+    }
+
+    [Fact]
+    public async Task T9_a_configured_task_runs_on_its_period_once_the_version_starts()
+    {
+        await using var app = TestHost.Build(null, ModuleDefinition.Create<MetersModule>());
+        var export = new ExportTask { Name = "Export", Scheduler = new TaskSchedule { Period = TimeSpan.FromMilliseconds(100) } };
+        app.Services.GetRequiredService<InMemoryEntityStore>().Add(export);
+
+        await app.StartAsync();
+
+        Assert.True(await TestHost.EventuallyAsync(() => export.Runs >= 2));
     }
 
     [Fact]
@@ -388,10 +415,11 @@ public class TimeSeriesTests
     public async Task Acquisition_logs_each_step_and_skips_a_failed_series_in_later_steps()
     {
         var settings = new Dictionary<string, string> { ["Logging:LogLevel:Default"] = "Trace" };
-        await using var app = await TestHost.StartAsync(settings, ModuleDefinition.Create<MetersModule>());
+        await using var app = TestHost.Build(settings, ModuleDefinition.Create<MetersModule>());
         var (connector, flow, _) = SeedAcquisition(app);
         var broken = new ScalarTimeSeries { Name = "Broken", Source = new MeterSource { DataConnector = connector } };
         app.Services.GetRequiredService<InMemoryEntityStore>().Add(broken);
+        await app.StartAsync();
 
         var task = Assert.Single(app.Services.GetRequiredService<TaskRegistrationContext>().Tasks, t => (string)t.Name == "Meters");
         task.Run(new TaskExecutionContext(app.Services), app.Services);
@@ -409,10 +437,11 @@ public class TimeSeriesTests
     [Fact]
     public async Task Acquisition_with_no_series_due_yet_asks_the_connector_nothing()
     {
-        await using var app = await TestHost.StartAsync(ModuleDefinition.Create<MetersModule>());
+        await using var app = TestHost.Build(null, ModuleDefinition.Create<MetersModule>());
         var connector = new MeterConnector { Name = "Meters", Scheduler = new TaskSchedule() };
         var ahead = new ScalarTimeSeries { Name = "Ahead", Source = new MeterSource { DataConnector = connector, History = TimeSpan.FromDays(-2) } };
         app.Services.GetRequiredService<InMemoryEntityStore>().Add(connector, ahead);
+        await app.StartAsync();
 
         var task = Assert.Single(app.Services.GetRequiredService<TaskRegistrationContext>().Tasks, t => (string)t.Name == "Meters");
         task.Run(new TaskExecutionContext(app.Services), app.Services);
@@ -425,9 +454,10 @@ public class TimeSeriesTests
     public async Task Connector_tasks_come_from_a_registered_factory_even_when_default_scheduling_is_off()
     {
         var settings = new Dictionary<string, string> { ["Em2s:AcquisitionOptions:DisableDefaultConnectorTasksScheduling"] = "true" };
-        await using var app = await TestHost.StartAsync(settings, ModuleDefinition.Create<MetersModule>());
+        await using var app = TestHost.Build(settings, ModuleDefinition.Create<MetersModule>());
         var scada = new ScadaConnector { Name = "Scada", Scheduler = new TaskSchedule(), AttachedProperties = new() { new DataConnectorStartupSettings { TriggerAcquisitionWhenVersionStart = true } } };
         app.Services.GetRequiredService<InMemoryEntityStore>().Add(scada, new MeterConnector { Name = "Meters", Scheduler = new TaskSchedule() });
+        await app.StartAsync();
 
         var task = Assert.Single(app.Services.GetRequiredService<TaskRegistrationContext>().Tasks, t => (string)t.Name != "Purge");
 

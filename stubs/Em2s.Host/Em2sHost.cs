@@ -9,6 +9,7 @@ using Lordetro.Em2s.Application;
 using Lordetro.Em2s.Application.Audit;
 using Lordetro.Em2s.Application.Authorization;
 using Lordetro.Em2s.Application.BuildingBlocks;
+using Lordetro.Em2s.Application.BuildingBlocks.Json;
 using Lordetro.Em2s.Application.BuildingBlocks.Modularity;
 using Lordetro.Em2s.Application.Dashboard;
 using Lordetro.Em2s.Application.Hierarchy;
@@ -17,6 +18,7 @@ using Lordetro.Em2s.Application.Settings;
 using Lordetro.Em2s.Application.TimeSeries;
 using Lordetro.Em2s.Application.Web.API.Abstractions.Hierarchy;
 using Lordetro.Em2s.Bus;
+using Lordetro.Em2s.Configuration.Services;
 using Microsoft.AspNetCore.Authentication;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Builder;
@@ -47,6 +49,7 @@ public static class Em2sHost
 
         var authorization = new InMemoryAuthorizationProvider();
         builder.Services.AddSingleton<IAuthorizationProvider>(authorization);
+        builder.Services.AddScoped<IAuthorizationChecker, HostAuthorizationChecker>();
         for (var i = 0; i < instances.Count; i++)
         {
             // Named as the library names a module's permissions, profiles and roles.
@@ -63,6 +66,7 @@ public static class Em2sHost
         builder.Services.AddAuthorization();
         builder.Services.AddSingleton<IAuthorizationPolicyProvider, GrantPolicyProvider>();
 
+        builder.Services.ConfigureHttpJsonOptions(options => options.SerializerOptions.Converters.Add(new LocalizableStringConverter()));
         var mvc = builder.Services.AddControllers(options => options.Filters.Add<LicenseCheckerFilter>());
         instances.ForEach(m => m.ConfigureMvc(mvc));
 
@@ -77,6 +81,7 @@ public static class Em2sHost
             instances.ForEach(m => m.MapEndpoints(endpoints));
             endpoints.MapControllers();
             endpoints.MapHealthChecks("/health");
+            endpoints.MapPlatformEndpoints();
         });
         instances.ForEach(m => m.PreConfigurePipeline(app));
 
@@ -111,6 +116,8 @@ public static class Em2sHost
         services.AddSingleton<IConfigurationVersionValidator, HierarchyDependencyGraphValidator>();
         services.AddHierarchyNodeFilters();
         services.AddTransient<DefaultHierarchyNodeTranslator>();
+        services.AddSingleton<InMemoryEntitiesIconCssClassContainer>();
+        services.AddSingleton<IEntitiesIconCssClassContainer>(sp => sp.GetRequiredService<InMemoryEntitiesIconCssClassContainer>());
 
         // Time series, their computation and the services reading them.
         services.AddSingleton<ITimeService, SystemTimeService>();

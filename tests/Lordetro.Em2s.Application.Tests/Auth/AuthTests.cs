@@ -1,4 +1,5 @@
 using System.Net;
+using System.Net.Http.Json;
 using System.Security.Claims;
 using System.Text.Json;
 using System.Text.Json.Serialization;
@@ -251,20 +252,17 @@ public class AuthTests
     }
 
     [Fact]
-    public async Task A6_module_menus_are_contributed_ordered_and_filtered()
+    public async Task A6_the_host_serves_module_menus_joined_to_their_parents_ordered_and_filtered()
     {
-        var settings = new Dictionary<string, string> { ["WebappSettings:Shell:MenuOrder:0:Id"] = "meters.admin" };
+        var settings = new Dictionary<string, string> { ["WebappSettings:Shell:MenuOrder:0:Id"] = "meters.map" };
         await using var app = await TestHost.StartAsync(settings, ModuleDefinition.Create<ShellModule>());
 
-        var items = (await Task.WhenAll(app.Services.GetServices<IMenuProvider>().Select(p => p.GetMenuItemsAsync()))).SelectMany(i => i).ToList();
-        var order = app.Services.GetRequiredService<IOptions<List<MenuOrderOptions>>>().Value;
+        var menus = await app.GetTestClient().GetFromJsonAsync<JsonElement>("/em2s/menus");
 
-        Assert.Equal(new[] { "meters.admin", "meters.empty" }, items.Select(i => i.Id));
-        Assert.Equal("meters.admin", Assert.Single(order).Id);
-        Assert.True(items[0].IsDisplayable());
-        Assert.False(items[1].IsDisplayable());
-        Assert.True(await items[0].IsGrantedAsync(new GrantingChecker(Node, "role.CoreModule.Administrator")));
-        Assert.False(await items[0].IsGrantedAsync(new GrantingChecker(Node)));
+        // The admin link needs a role no one holds; the empty group shows nothing.
+        var meters = Assert.Single(menus.EnumerateArray());
+        Assert.Equal("meters", meters.GetProperty("id").GetString());
+        Assert.Equal(new[] { "meters.map", "meters.list" }, meters.GetProperty("children").EnumerateArray().Select(c => c.GetProperty("id").GetString()));
     }
 
     [Fact]

@@ -79,12 +79,16 @@ public class MeterMenuProvider(IServiceProvider services) : IMenuProvider
     public Task<IReadOnlyList<MenuItemBase>> GetMenuItemsAsync()
     {
         var context = new MenuItemBuildContext(services);
+        MenuItemBase meters = MenuItemGroup.Create(LocalizableString.FromString("Meters"), context).WithId("meters");
+        MenuItemBase list = MenuItemRouterLink.Create(LocalizableString.FromString("List"), context).WithRouterLink("/meters").WithId("meters.list").AsChildOf("meters");
+        MenuItemBase map = MenuItemRouterLink.Create(LocalizableString.FromString("Map"), context).WithRouterLink("/meters/map").WithId("meters.map").AsChildOf("meters");
         MenuItemBase admin = MenuItemRouterLink.Create(LocalizableString.FromString("Meter admin"), context)
             .WithRouterLink("/meters/admin")
             .WithRoles(PlatformRoles.Administrator)
-            .WithId("meters.admin");
+            .WithId("meters.admin")
+            .AsChildOf("meters");
         MenuItemBase empty = MenuItemGroup.Create(LocalizableString.FromString("Empty"), context).WithId("meters.empty");
-        return Task.FromResult<IReadOnlyList<MenuItemBase>>(new[] { admin, empty });
+        return Task.FromResult<IReadOnlyList<MenuItemBase>>(new[] { meters, list, map, admin, empty });
     }
 }
 

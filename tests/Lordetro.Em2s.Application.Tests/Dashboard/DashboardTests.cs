@@ -1,4 +1,7 @@
+using System.Net.Http.Json;
 using System.Text.Json;
+using FendaVia.Em2s;
+using FendaVia.Em2s.Hierarchies;
 using FendaVia.Em2s.Runtime;
 using FendaVia.Em2s.TimeSeries;
 using Lordetro.Em2s.Application.BuildingBlocks.Modularity;
@@ -14,6 +17,7 @@ using Lordetro.Em2s.Application.Dashboard.Widgets.PieChart;
 using Lordetro.Em2s.Application.Dashboard.Widgets.RichText;
 using Lordetro.Em2s.Application.Dashboard.Widgets.XyChart;
 using Lordetro.Em2s.Application.TimeSeries;
+using Microsoft.AspNetCore.TestHost;
 using Microsoft.Extensions.DependencyInjection;
 using Xunit;
 
@@ -114,6 +118,20 @@ public class DashboardTests
 
         var widget = Assert.Single(Assert.Single(dashboard.Pages).Widgets);
         Assert.Contains($"Unable to find a valid template at {templateId}", ((RichTextWidgetConfiguration)widget.Configuration).DisplayContent);
+    }
+
+    [Fact]
+    public async Task D3_the_host_generates_a_dashboard_for_a_hierarchy_node_with_its_id_and_read_only_state()
+    {
+        await using var app = await TestHost.StartAsync(ModuleDefinition.Create<SiteDashboardModule>());
+        var node = new EntityHierarchyNode(app.Services.GetRequiredService<Site>().Flow);
+        app.Services.GetRequiredService<InMemoryHierarchyService>().AddHierarchy("sites", new HierarchyNode(LocalizableString.FromString("Sites"), [node]));
+
+        var dashboard = await app.GetTestClient().GetFromJsonAsync<JsonElement>(
+            $"/em2s/hierarchies/sites/nodes/{node.Id}/dashboards/{DashboardGeneratorKeys.TemplateGeneratorKey}?templateId=site");
+
+        Assert.Equal(("Site A", node.Id, false),
+            (dashboard.GetProperty("name").GetString(), dashboard.GetProperty("hierarchyNodeId").GetGuid(), dashboard.GetProperty("isReadOnly").GetBoolean()));
     }
 
     [Fact]

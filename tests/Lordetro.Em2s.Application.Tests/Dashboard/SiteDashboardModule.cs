@@ -92,8 +92,9 @@ public class EmptyDashboardGenerator : IDashboardGenerator
         Task.FromResult(DashboardBuilder.Dashboard.WithName("empty").Build());
 }
 
+/// <summary>The site's dashboards may be edited.</summary>
 public class ReadOnlyHandler : IDashboardReadOnlyHandler
 {
     public Task<bool?> IsReadOnlyAsync(IAquavizDashboardInfo dashboard, CancellationToken cancellationToken = default) =>
-        Task.FromResult<bool?>(true);
+        Task.FromResult<bool?>(false);
 }

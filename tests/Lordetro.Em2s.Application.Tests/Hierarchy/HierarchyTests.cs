@@ -1,4 +1,5 @@
 using System.Runtime.Serialization;
+using System.Net.Http.Json;
 using System.Text.Json;
 using FendaVia.Em2s;
 using FendaVia.Em2s.Configuration;
@@ -22,6 +23,7 @@ using Lordetro.Em2s.Application.Web.API.Abstractions.Hierarchy;
 using Lordetro.Em2s.Application.Web.API.Hierarchy;
 using Lordetro.Em2s.Configuration.Services;
 using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.TestHost;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 using Xunit;
@@ -209,6 +211,30 @@ public class HierarchyTests
         Assert.Equal(1d, sourceContext.Attributes["scale"]);
         Assert.Equal(new[] { "AllowDataAdministration", "CanDeleteData" }, sourceContext.Tags);
         Assert.Empty(factory.GetHierarchyNodeFilters(DefaultHierarchyDefinitions.NavigationHierarchy));
+    }
+
+    [Fact]
+    public async Task H3_H4_the_host_serves_the_nodes_of_a_hierarchy_through_its_filters_and_translators()
+    {
+        await using var app = await StartAsync();
+        var series = Series("F1");
+        series.Mnemonic = "f1";
+        var siteNode = new SiteNode(new Site { Name = "S1" });
+        siteNode.AppendChild(series.CreateWorkspaceEntityHierarchyNode(LocalizableString.FromString("Flow")));
+        app.Services.GetRequiredService<InMemoryHierarchyService>().AddHierarchy(Workspace, new WorkspaceHierarchyNode(LocalizableString.FromString("Plant"), [siteNode]));
+        app.Services.GetRequiredService<InMemoryEntitiesIconCssClassContainer>().SetIconCssClass(typeof(Site), "icon-site");
+
+        var root = await app.GetTestClient().GetFromJsonAsync<JsonElement>($"/em2s/hierarchies/{Workspace}/views/{DefaultPlatformViews.WorkspaceView}/nodes");
+        var site = root.GetProperty("children")[0];
+        var flow = site.GetProperty("children")[0];
+        static string Tags(JsonElement element) => string.Join(",", element.GetProperty("tags").EnumerateArray().Select(t => t.GetString()));
+
+        Assert.Equal(("Plant", "em2s.nav-disabled"), (root.GetProperty("name").GetString(), Tags(root)));
+        Assert.Equal(("S1", "icon-site", "site"), (site.GetProperty("name").GetString(), site.GetProperty("iconCssClass").GetString(), Tags(site)));
+        Assert.Equal(("[Flow] F1", "f1", "ListReports,GenerateReports"),
+            (flow.GetProperty("name").GetString(), flow.GetProperty("attributes").GetProperty("mnemonic").GetString(), Tags(flow)));
+        Assert.Equal((1d, "AllowDataAdministration,CanDeleteData"),
+            (flow.GetProperty("dataSource").GetProperty("attributes").GetProperty("scale").GetDouble(), Tags(flow.GetProperty("dataSource"))));
     }
 
     [Fact]

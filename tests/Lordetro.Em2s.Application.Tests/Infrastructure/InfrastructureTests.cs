@@ -1,5 +1,6 @@
 using System.Collections.Concurrent;
 using System.Net;
+using System.Net.Http.Json;
 using System.Text.Json;
 using System.Text.Json.Serialization;
 using FendaVia.Em2s.Runtime.Database;
@@ -125,6 +126,25 @@ public class InfrastructureTests
         Assert.Equal(20, layer.ClusteringOptions.Distance);
         Assert.Null(new ColorScale().GetColor(1));
         Assert.Throws<ArgumentException>(() => new MapContentProviderRegistration("x", typeof(MeterLayerBuilder)));
+    }
+
+    [Fact]
+    public async Task O1_the_host_serves_map_content_and_widget_layers_from_the_registered_provider_and_builder()
+    {
+        await using var app = await TestHost.StartAsync(ModuleDefinition.Create<MonitoringModule>());
+        var client = app.GetTestClient();
+        const string markers = "{\"type\":\"MapWidgetMarkerLayerConfiguration\",\"id\":\"m\",\"entityType\":\"Meter\",\"colorForNoneOrMissingSample\":\"grey\","
+                               + "\"clusteringOptions\":{\"distance\":20},\"colorScale\":{\"values\":[{\"from\":0,\"to\":10,\"color\":\"green\"}]}}";
+        const string wms = "{\"type\":\"MapWidgetWmsLayerConfiguration\",\"id\":\"w\"}";
+        Task<HttpResponseMessage> PostAsync(string path, string json) => client.PostAsync(path, new StringContent(json, System.Text.Encoding.UTF8, "application/json"));
+
+        var content = await (await PostAsync("/em2s/map/content", "{\"context\":{},\"source\":{\"type\":\"MeterMapSource\"}}")).Content.ReadFromJsonAsync<JsonElement>();
+        var layer = await (await PostAsync("/em2s/map/layers", $"{{\"context\":{{}},\"configuration\":{markers}}}")).Content.ReadFromJsonAsync<JsonElement>();
+        var unknown = await PostAsync("/em2s/map/layers", $"{{\"context\":{{}},\"configuration\":{wms}}}");
+
+        Assert.Equal(new[] { "meters", "relief", "pipes" }, content.GetProperty("layers").EnumerateArray().Select(l => l.GetProperty("id").GetString()));
+        Assert.Equal(new[] { "green", "grey" }, layer.GetProperty("markers").EnumerateArray().Select(m => m.GetProperty("color").GetString()));
+        Assert.Equal(HttpStatusCode.NotFound, unknown.StatusCode);
     }
 
     [Fact]

@@ -215,12 +215,47 @@ namespace FendaVia.Em2s.TimeSeries
                 // range with threshold 1000 gives 10 seconds; a sample further than that from the
                 // last kept point closes the current bucket.
                 // A change of validity or status also closes the bucket, so the bad value is kept as a
-                // point after the bucket's min and max, in time order.
+                // point after the bucket's min and max, in time order. The last sample closes the
+                // last bucket the same way.
                 if (test.Time - lastSimplifiedDataSample.Time > timeStep ||
                     lastSimplifiedDataSample.IsValid != test.IsValid ||
-                    lastSimplifiedDataSample.Status.Name != test.Status.Name)
+                    lastSimplifiedDataSample.Status.Name != test.Status.Name ||
+                    test == withoutMissingDatas[^1])
                 {
-                    AddMinAndMaxOfTimeRange();
+                    // end of time range
+                    if (min != null)
+                    {
+                        // add in order
+                        if (max.Value < lastSimplifiedDataSample.Value)
+                        {
+                            // max is before in the time range and it has a lower value than the last simplified datasample
+                            simplified.Add(min);
+                        }
+                        else if (min.Value > lastSimplifiedDataSample.Value)
+                        {
+                            // min is before in the time range and it has a value greater than the last simplified datasample
+                            // add only the max
+                            simplified.Add(max);
+                        }
+                        else
+                        {
+                            // the simplified points is between min and max
+                            if (min.Time < max.Time)
+                            {
+                                simplified.Add(min);
+                                simplified.Add(max);
+                            }
+                            else
+                            {
+                                simplified.Add(max);
+                                simplified.Add(min);
+                            }
+                        }
+
+                        // resets min and max for the next time range
+                        min = null;
+                        max = null;
+                    }
 
                     // add the current time range sample
                     simplified.Add(test);
@@ -250,9 +285,6 @@ namespace FendaVia.Em2s.TimeSeries
                 }
             }
 
-            // the last time range keeps its min and max too
-            AddMinAndMaxOfTimeRange();
-
             // fill with the last point
             var lastOriginal = withoutMissingDatas[withoutMissingDatas.Count - 1];
             // The last non-missing sample is appended unless it was already kept, so the line
@@ -263,44 +295,6 @@ namespace FendaVia.Em2s.TimeSeries
             }
 
             return simplified.ToArray();
-
-            void AddMinAndMaxOfTimeRange()
-            {
-                // end of time range
-                if (min != null)
-                {
-                    // add in order
-                    if (max.Value < lastSimplifiedDataSample.Value)
-                    {
-                        // max is before in the time range and it has a lower value than the last simplified datasample
-                        simplified.Add(min);
-                    }
-                    else if (min.Value > lastSimplifiedDataSample.Value)
-                    {
-                        // min is before in the time range and it has a value greater than the last simplified datasample
-                        // add only the max
-                        simplified.Add(max);
-                    }
-                    else
-                    {
-                        // the simplified points is between min and max
-                        if (min.Time < max.Time)
-                        {
-                            simplified.Add(min);
-                            simplified.Add(max);
-                        }
-                        else
-                        {
-                            simplified.Add(max);
-                            simplified.Add(min);
-                        }
-                    }
-
-                    // resets min and max for the next time range
-                    min = null;
-                    max = null;
-                }
-            }
         }
     }
 }

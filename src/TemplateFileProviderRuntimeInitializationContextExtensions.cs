@@ -17,10 +17,11 @@ internal static class TemplateFileProviderRuntimeInitializationContextExtensions
     {
         ValidationHelper.IsNotNullOrWhiteSpace(templatesPath, nameof(templatesPath));
 
-        // A relative path is resolved against the application base directory, not the current
-        // working directory. PhysicalFileProvider throws when the resulting path is not absolute.
-        var physicalTemplateProvider = new PhysicalFileProvider(Path.IsPathRooted(templatesPath)
-            ? templatesPath
+        // The directory is taken as it is (against the current working directory) when it exists,
+        // else under the application base directory. PhysicalFileProvider throws when the
+        // resulting directory does not exist.
+        var physicalTemplateProvider = new PhysicalFileProvider(Directory.Exists(templatesPath)
+            ? Path.GetFullPath(templatesPath)
             : Path.Combine(AppContext.BaseDirectory, templatesPath));
 
         RegisterTemplateFileProvider<TITemplateFileProvider, TConcreteTemplateFileProvider>(context, physicalTemplateProvider);

@@ -54,9 +54,8 @@ public class UserAuthorizationInfo
 
     public bool HasRole(RoleDefinition role)
     {
-        // Membership uses RoleDefinition equality, which is reference equality since the class
-        // defines no other.
-        return Roles.Contains(role);
+        // Membership is by role id, as profiles and permissions are compared.
+        return Roles.Any(r => r.Id == role.Id);
     }
 
     #endregion methods

@@ -137,12 +137,11 @@ public static class DataSourceProviderRegistrationExtensions
     }
 
     /// <summary>
-    /// The hierarchy name is compared with case, while the view name is compared
-    /// case-insensitively.
+    /// The hierarchy and view names are compared case-insensitively.
     /// </summary>
     internal static bool HasSameTargetHierarchyAndView(this DataSourceProviderRegistrationBase registration, string hierarchyName, HierarchyViewContext viewContext)
     {
-        return registration.HierarchyName.Equals(hierarchyName) && registration.ViewName.Equals(viewContext.View, StringComparison.OrdinalIgnoreCase);
+        return registration.HierarchyName.Equals(hierarchyName, StringComparison.OrdinalIgnoreCase) && registration.ViewName.Equals(viewContext.View, StringComparison.OrdinalIgnoreCase);
     }
 
     /// <summary>

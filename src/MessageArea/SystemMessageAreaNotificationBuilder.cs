@@ -166,9 +166,10 @@ public sealed class SystemMessageAreaNotificationBuilder
     /// </returns>
     public SystemMessageAreaNotificationBuilder WithAttribute(string name, string value)
     {
-        // Replaces the whole attribute set with this single pair; calling it twice keeps only the
-        // last pair, and it also discards anything set through WithAttributes.
-        Dictionary<string, string> messageAttributes = new() { { name, value } };
+        // Adds or replaces this pair in a copy of the current set, so a dictionary given to
+        // WithAttributes is left unchanged.
+        Dictionary<string, string> messageAttributes = attributes is null ? new() : new(attributes);
+        messageAttributes[name] = value;
         attributes = messageAttributes;
         return this;
     }

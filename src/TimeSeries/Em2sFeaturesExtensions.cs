@@ -35,11 +35,12 @@ public static class Em2sFeaturesExtensions
     }
     
     /// <summary>
-    /// Adds only the instance, without the registration record the generic overload writes.
+    /// Adds the instance with the same type-to-serializer record as the generic overload.
     /// </summary>
     public static TimeSeriesFeatureOptions RegisterBinaryRepository<TValue>(this TimeSeriesFeatureOptions options, IDataSampleValueBinarySerializer<TValue> serializer)
     {
         options.Context.Services.AddSingleton(serializer);
+        options.Context.Services.AddSingleton<BinaryTimeSeriesTypeSerializerRegistration>(new BinaryTimeSeriesTypeSerializerRegistration(typeof(TValue), serializer.GetType()));
         return options;
     }
 }

@@ -18,18 +18,18 @@ public abstract class ScalarDataSource : DataSource, IReportTimeSeriesSource
     
     public virtual async Task<DoubleDataSampleInstant> GetDataAsync(IDataSourceContext context, DataSourceInstantQuery query, CancellationToken cancellationToken = default) 
     {
-        // Both bounds are the same instant; IsIgnored is not copied, so the interval keeps its
-        // default of leaving ignored samples out.
+        // Both bounds are the same instant.
         var intervalQuery = new DataSourceIntervalQuery(query.Time, query.Time)
         {
             IncludeTags = query.IncludeTags,
             DataSamplesType = query.DataSamplesType,
+            IsIgnored = query.IsIgnored,
         };
         
         var dataSamplesRange = await GetDataAsync(context, intervalQuery, cancellationToken);
-        // Takes the first sample of the range, or the default value when the range is empty;
-        // comments from the range are dropped.
-        return new DoubleDataSampleInstant(dataSamplesRange.TimeSeriesInformation, dataSamplesRange.Data.FirstOrDefault());
+        // Takes the first sample of the range, or the default value when the range is empty, with
+        // the range's comments.
+        return new DoubleDataSampleInstant(dataSamplesRange.TimeSeriesInformation, dataSamplesRange.Data.FirstOrDefault(), dataSamplesRange.Comments);
     }
     
     public abstract Task<DoubleDataSamplesRange> GetDataAsync(

@@ -73,9 +73,8 @@ namespace Lordetro.Em2s.Application.TimeSeries
                 case DataSamplesType.Observed:
                     return GetObservedDataSampleAsync(timeSeries, query, cancellationToken);
                 case DataSamplesType.Raw:
-                    // Mutates the caller's query; the instant query itself has no status filter
-                    // applied here, so Raw only changes what the status means to later readers of
-                    // the query.
+                    // Mutates the caller's query, so ComputeFinalIsIgnoredCriteria then stops
+                    // filtering on the ignored flag.
                     query.Status = DataSampleStatusFilterType.Raw;
                     return GetObservedDataSampleAsync(timeSeries, query, cancellationToken);
                 default:
@@ -88,7 +87,7 @@ namespace Lordetro.Em2s.Application.TimeSeries
             return await timeSeries.GetDataSampleAsync(
                 new InstantTimeSeriesQuery(query.Time)
                 {
-                    IsIgnored = query.IsIgnored,
+                    IsIgnored = ComputeFinalIsIgnoredCriteria(query),
                     IsValid = query.IsValid,
                     IncludeRecordByStatus = true,
                     SnapshotTime = query.IsSnapshotQuery ? query.Time : null

@@ -66,7 +66,11 @@ public static class Em2sHost
         builder.Services.AddAuthorization();
         builder.Services.AddSingleton<IAuthorizationPolicyProvider, GrantPolicyProvider>();
 
-        builder.Services.ConfigureHttpJsonOptions(options => options.SerializerOptions.Converters.Add(new LocalizableStringConverter()));
+        builder.Services.AddOptions<Microsoft.AspNetCore.Http.Json.JsonOptions>().Configure<IServiceProvider>((options, services) =>
+        {
+            options.SerializerOptions.Converters.Add(new LocalizableStringConverter());
+            options.SerializerOptions.Converters.Add(new JsonDataSourceConverter(services));
+        });
         var mvc = builder.Services.AddControllers(options => options.Filters.Add<LicenseCheckerFilter>());
         instances.ForEach(m => m.ConfigureMvc(mvc));
 
@@ -105,6 +109,7 @@ public static class Em2sHost
         services.AddHealthChecks();
         services.AddSingleton<IInternalEventBus, InMemoryInternalEventBus>();
         services.AddSingleton(UserSettingsCategories.CultureUserSettingsCategories);
+        services.AddSingleton<IUserSettingsService, InMemoryUserSettingsService>();
 
         // Entities, hierarchies and the data sources of their nodes.
         services.AddSingleton<InMemoryEntityStore>();

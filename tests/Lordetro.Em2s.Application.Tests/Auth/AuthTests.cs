@@ -135,6 +135,7 @@ public class AuthTests
         var empty = UserAuthorizationInfo.Create(user);
 
         Assert.True(info.HasRole(admin));
+        Assert.True(info.HasRole(RoleDefinition.Create("CoreModule", PlatformRoles.Administrator, LocalizableString.FromString("A"))));
         Assert.True(info.IsAdministrator);
         Assert.Same(viewer, info.Profiles.Single().Profiles.Single());
         Assert.False(empty.IsAdministrator);
@@ -269,13 +270,13 @@ public class AuthTests
     public async Task A7_user_settings_round_trip_through_json_and_categories_are_registered()
     {
         await using var app = await TestHost.StartAsync(ModuleDefinition.Create<ShellModule>());
-        var service = new SettingsStore();
+        var service = app.Services.GetRequiredService<IUserSettingsService>();
         var culture = new CultureUserSettings { LanguageCode = "fr" }.ToUserSettings();
         service.UpdateUserSettings("ann", new Settings.UserSettings { ["em2s.culture"] = culture, ["flag"] = 3 });
 
         var stored = JsonSerializer.Deserialize<Settings.UserSettings>(JsonSerializer.Serialize(service.GetUserSettings("ann")));
         service.UpdateUserSettings("ann", stored);
-        var categories = app.Services.GetServices<UserSettingCategory>().ToList();
+        var categories = service.GetUserSettingsCategories();
 
         Assert.IsType<Settings.UserSettings>(stored["em2s.culture"]);
         Assert.Equal(3L, Assert.IsType<long>(stored["flag"]));
@@ -296,11 +297,13 @@ public class AuthTests
         var notification = SystemMessageAreaNotificationBuilder.Create(definition, NotificationSeverity.Warning, end)
             .WithParameters("08:00")
             .WithAttribute("site", "north")
+            .WithAttribute("line", "2")
             .Build();
-        var copy = SystemMessageAreaNotificationBuilder.Create(notification).WithSeverity(NotificationSeverity.Critical).Build();
+        var copy = SystemMessageAreaNotificationBuilder.Create(notification).WithSeverity(NotificationSeverity.Critical).WithAttribute("line", "3").Build();
 
         Assert.Equal(("maintenance", NotificationSeverity.Warning, "08:00"), (notification.Definition.Key, notification.Severity, notification.Parameters.Single()));
-        Assert.Equal("north", copy.Attributes["site"]);
+        Assert.Equal(["site=north", "line=2"], notification.Attributes.Select(a => $"{a.Key}={a.Value}"));
+        Assert.Equal(["site=north", "line=3"], copy.Attributes.Select(a => $"{a.Key}={a.Value}"));
         Assert.Equal(NotificationSeverity.Critical, copy.Severity);
         Assert.Throws<ArgumentException>(() => SystemMessageAreaNotificationBuilder.Create(definition, NotificationSeverity.Information, end).WithEndDate(end.ToLocalTime()).Build());
         Assert.Throws<ArgumentException>(() => MessageAreaNotificationDefinition.Create("k", LocalizableString.FromString(" ")));
@@ -318,6 +321,24 @@ public class AuthTests
         Assert.NotNull(fileProviders.Watch("*.html"));
         Assert.Throws<ArgumentException>(() => new RuntimeInitializationContext(new ServiceCollection(), new ConfigurationBuilder().Build())
             .Features.Notifications(o => o.RegisterNotificationTemplatePhysicalFiles(" ")));
+
+        // A relative folder found in the working directory is taken there, not under the build folder.
+        var server = Directory.CreateTempSubdirectory("em2s-server-").FullName;
+        File.WriteAllText(Path.Combine(Directory.CreateDirectory(Path.Combine(server, "templates")).FullName, "shift.html"), "<p>Shift</p>");
+        var context = new RuntimeInitializationContext(new ServiceCollection(), new ConfigurationBuilder().Build());
+        var buildFolder = Directory.GetCurrentDirectory();
+        Directory.SetCurrentDirectory(server);
+        try
+        {
+            context.Features.Notifications(o => o.RegisterNotificationTemplatePhysicalFiles("templates"));
+        }
+        finally
+        {
+            Directory.SetCurrentDirectory(buildFolder);
+        }
+
+        var serverFiles = context.Services.BuildServiceProvider().GetRequiredService<INotificationTemplateFileProvider>().FileProvider;
+        Assert.Equal("shift.html", Assert.Single(serverFiles.GetDirectoryContents("")).Name);
     }
 
     [Fact]
@@ -357,18 +378,5 @@ public class AuthTests
         Assert.Contains("METERCREATED", duplicate.Message);
         Assert.Contains("AddAuditLog", Assert.Throws<InvalidOperationException>(() => bare.Features.Audit(o => o.RegisterAuditLogType(ShellModule.MeterCreated))).Message);
         Assert.Throws<ArgumentException>(() => AuditLogActionDefinition.Create(ShellModule.MeterCreated.Category, "k", LocalizableString.FromString("")));
-    }
-
-    private sealed class SettingsStore : IUserSettingsService
-    {
-        private readonly Dictionary<string, Settings.UserSettings> settings = new();
-
-        public Settings.UserSettings GetUserSettings(string userId) => settings.GetValueOrDefault(userId);
-
-        public bool DeleteUserSettings(string userId) => settings.Remove(userId);
-
-        public void UpdateUserSettings(string userId, Settings.UserSettings userSettings) => settings[userId] = userSettings;
-
-        public IReadOnlyList<UserSettingCategory> GetUserSettingsCategories() => Array.Empty<UserSettingCategory>();
     }
 }

@@ -121,6 +121,15 @@ public class DashboardTests
     }
 
     [Fact]
+    public async Task D3_a_chart_whose_groups_are_all_skipped_stays_unless_it_hides_when_not_configured()
+    {
+        var dashboard = await GenerateAsync("chart");
+
+        var chart = ((ChartWidgetConfiguration)Assert.Single(Assert.Single(dashboard.Pages).Widgets).Configuration).Configuration;
+        Assert.Equal(("Kept", 0), (chart.Title, chart.Groups.Count));
+    }
+
+    [Fact]
     public async Task D3_the_host_generates_a_dashboard_for_a_hierarchy_node_with_its_id_and_read_only_state()
     {
         await using var app = await TestHost.StartAsync(ModuleDefinition.Create<SiteDashboardModule>());
@@ -144,6 +153,7 @@ public class DashboardTests
             Assert.IsType<DashboardGeneratorFromTemplate>(services.GetRequiredKeyedService<IDashboardGenerator>(DashboardGeneratorKeys.TemplateGeneratorKey));
             Assert.IsType<SiteMetersResolver>(services.ResolveDashboardTemplateResolver<IRepeatContextLevelResolver>("meters"));
             Assert.IsType<LevelResolver>(services.ResolveDashboardTemplateResolver<IWidgetDataSourceResolver>(nameof(LevelDataSource)));
+            Assert.Null(services.ResolveDashboardTemplateResolver<IWidgetDataSourceResolver>("GaugeDataSource"));
             Assert.IsType<ReadOnlyHandler>(services.CreateScope().ServiceProvider.GetRequiredService<IDashboardReadOnlyHandler>());
         }
 

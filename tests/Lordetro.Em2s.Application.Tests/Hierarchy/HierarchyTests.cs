@@ -73,6 +73,7 @@ public class HierarchyTests
 
         Assert.Equal(site.Id, Assert.IsType<SiteDataSource>(Assert.IsType<SiteProvider>(derived).GetDataSourceInternal(new MainSiteNode(site))).SiteId);
         Assert.IsType<DefaultDataSourceProvider>(other);
+        Assert.IsType<SiteProvider>(manager.GetDataSourceProvider("workspacehierarchy", view, typeof(MainSiteNode)));
         Assert.Equal(series.Id, Assert.IsType<ScalarTimeSeriesDataSource>(other.GetDataSourceInternal(new EntityHierarchyNode(series))).TimeSeriesId);
         Assert.Null(other.GetDataSourceInternal(new EntityHierarchyNode(site)));
     }
@@ -165,7 +166,7 @@ public class HierarchyTests
         Assert.Equal(site.Id, Assert.IsType<SiteDataSource>(siteModel.DataSource).SiteId);
         Assert.Equal(("[Flow] F1", "ScalarDoubleTimeSeries", "Plant > North > S1", "S1", false), (seriesModel.Name, seriesModel.Type, seriesModel.Path, seriesModel.ParentName, seriesModel.IsLinkNode));
         Assert.Equal(series.Id, Assert.IsType<ScalarTimeSeriesDataSource>(seriesModel.DataSource).TimeSeriesId);
-        Assert.Equal(("Node", true), (rootModel.Type, rootModel.IsLinkNode));
+        Assert.Equal(("Node", false), (rootModel.Type, rootModel.IsLinkNode));
         Assert.Null(rootModel.Path ?? (object)rootModel.DataSource);
     }
 
@@ -235,6 +236,7 @@ public class HierarchyTests
             (flow.GetProperty("name").GetString(), flow.GetProperty("attributes").GetProperty("mnemonic").GetString(), Tags(flow)));
         Assert.Equal((1d, "AllowDataAdministration,CanDeleteData"),
             (flow.GetProperty("dataSource").GetProperty("attributes").GetProperty("scale").GetDouble(), Tags(flow.GetProperty("dataSource"))));
+        Assert.Equal(series.Id, flow.GetProperty("dataSource").GetProperty("timeSeriesId").GetGuid());
     }
 
     [Fact]

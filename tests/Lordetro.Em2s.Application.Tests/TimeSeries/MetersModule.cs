@@ -148,6 +148,15 @@ public class ExportTask : TaskBase
 
 public record Money(decimal Amount);
 
+/// <summary>A module's scalar data source reading its interval through a series' data source; keeps the query it is given.</summary>
+public class RelayDataSource(ScalarTimeSeriesDataSource source) : ScalarDataSource
+{
+    public DataSourceIntervalQuery Query { get; private set; }
+
+    public override Task<DoubleDataSamplesRange> GetDataAsync(IDataSourceContext context, DataSourceIntervalQuery query, CancellationToken cancellationToken = default) =>
+        source.GetDataAsync(context, Query = query, cancellationToken);
+}
+
 public class MoneySerializer : IDataSampleValueBinarySerializer<Money>;
 
 public class MonthlyReport : IReportType

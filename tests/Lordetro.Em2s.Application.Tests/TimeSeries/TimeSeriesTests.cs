@@ -73,6 +73,11 @@ public class TimeSeriesTests
         Assert.All(forecast, d => Assert.Equal(T0.AddHours(2), Assert.IsType<DataSampleWithForecast<double>>(d).Forecast.Time));
         Assert.Equal(new[] { 3.0, 30, 40, 50 }, (await Read(DataSamplesType.Best, 2, 5)).Select(d => d.Value));
         Assert.Equal(2, (await series.GetDataSampleAsync(new TimeSeriesDataSampleInstantQuery(T0.AddHours(1.5)))).Value);
+        // A Raw read keeps the ignored samples, at an instant as over an interval.
+        var ignored = new ScalarTimeSeries { Name = "Ignored" };
+        ignored.AddDataSamples(new[] { DataSample.Create(T0, 1.0), new DataSampleBuilder<double>(T0.AddSeconds(10), 7) { IsIgnored = true }.Build() });
+        var raw = await ignored.GetDataSampleAsync(new TimeSeriesDataSampleInstantQuery(T0.AddSeconds(10)) { DataType = DataSamplesType.Raw });
+        Assert.Equal((T0.AddSeconds(10), 7.0), (raw.Time, raw.Value));
     }
 
     [Fact]
@@ -97,6 +102,12 @@ public class TimeSeriesTests
         var info = range.TimeSeriesInformation;
         Assert.Equal(("Flow", "Site > Meter 1", "Meter 1", "L/s"), (info.Name, info.Path, info.ParentName, info.DisplayUnit.Symbol));
         Assert.Equal((T0.AddHours(1), 6.0), (instant.Data.Time, instant.Data.Value));
+
+        // A module's scalar data source reads an instant through its interval, with the ignored flag asked and the range's comments.
+        var relay = new RelayDataSource(new ScalarTimeSeriesDataSource(flow));
+        var relayed = await relay.GetDataAsync(context, new DataSourceInstantQuery(T0.AddHours(1.5)) { IsIgnored = null });
+        Assert.Null(relay.Query.IsIgnored);
+        Assert.Equal((9.0, "pump stopped"), (relayed.Data.Value, Assert.Single(relayed.Comments).Message));
     }
 
     [Fact]
@@ -288,6 +299,10 @@ public class TimeSeriesTests
 
         Assert.IsType<MoneySerializer>(app.Services.GetRequiredService<IDataSampleValueBinarySerializer<Money>>());
         Assert.Equal((typeof(Money), typeof(MoneySerializer)), (registration.ValueType, registration.SerializerType));
+
+        await using var byInstance = await TestHost.StartAsync(Hierarchy.SetupModule.Define(c => c.Features.TimeSeries(o => o.RegisterBinaryRepository(new MoneySerializer()))));
+        registration = Assert.Single(byInstance.Services.GetServices<BinaryTimeSeriesTypeSerializerRegistration>());
+        Assert.Equal((typeof(Money), typeof(MoneySerializer)), (registration.ValueType, registration.SerializerType));
     }
 
     [Fact]
@@ -382,6 +397,10 @@ public class TimeSeriesTests
         // The last time range keeps its min and max.
         var peakNearTheEnd = Enumerable.Range(0, 3000).Select(s => DataSample.Create(T0.AddSeconds(s), s == 2998 ? 1000.0 : s % 5)).ToArray();
         Assert.Contains(DataSampleHelper.SimplifyDataSample(T0, T0.AddSeconds(2999), peakNearTheEnd), s => s.Value == 1000);
+
+        // A time range holding a single sample adds it once.
+        var single = new[] { DataSample.Create(T0, 5.0), DataSample.Create(T0.AddSeconds(2), 5.0), DataSample.Create(T0.AddSeconds(20), 7.0) };
+        Assert.Equal(new[] { 0, 2, 20.0 }, DataSampleHelper.SimplifyDataSample(T0, T0.AddSeconds(30), single, 3).Select(s => (s.Time - T0).TotalSeconds));
     }
 
     [Fact]

@@ -52,8 +52,7 @@ namespace Lordetro.Em2s.Application.Dashboard.Generator.Template
         }
 
         /// <summary>
-        /// Returns null when the interface is unknown or has no entries; otherwise the matching
-        /// key, then the default key, then any entry.
+        /// Returns the matching key, then the default key; null when neither is registered.
         /// </summary>
         internal Type Resolve(DashboardTemplateResolversResolutionsOptions options)
         {
@@ -71,9 +70,7 @@ namespace Lordetro.Em2s.Application.Dashboard.Generator.Template
             {
                 if (!dashboardResolver.ContainsKey("default"))
                 {
-                    // Dictionary enumeration order is unspecified, so with no default registered
-                    // any entry may be returned.
-                    return dashboardResolver.Values.FirstOrDefault();
+                    return null;
                 }
                 
                 return dashboardResolver["default"];

@@ -248,7 +248,11 @@ namespace FendaVia.Em2s.TimeSeries
                             else
                             {
                                 simplified.Add(max);
-                                simplified.Add(min);
+                                // a time range holding a single sample has it as both min and max: added once
+                                if (min != max)
+                                {
+                                    simplified.Add(min);
+                                }
                             }
                         }
 

@@ -65,7 +65,7 @@ public class HierarchyNodeModel
     public HierarchyNodeModel(EntityHierarchyNode hierarchyNode)
         : this((HierarchyNode)hierarchyNode)
     {
-        // With no entity, EntityId is Guid.Empty, so IsLinkNode comes out true.
+        // With no entity, EntityId is Guid.Empty, and the node is no link node.
         EntityId = hierarchyNode.Entity?.Id ?? default;
         Description = hierarchyNode.Entity?.Description;
         // Scalar time series entities get their own type. Anything else, or a null entity, counts
@@ -116,7 +116,7 @@ public class HierarchyNodeModel
     /// Returns the value indicating of the node id refers to an entity.
     /// </summary>
     [JsonInclude]
-    public bool IsLinkNode => !EntityId.Equals(Id);
+    public bool IsLinkNode => EntityId != Guid.Empty && !EntityId.Equals(Id);
 
     /// <summary>
     /// Indicates if the node has some children nodes.

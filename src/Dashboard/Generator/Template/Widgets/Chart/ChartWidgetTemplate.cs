@@ -99,8 +99,8 @@ public class ChartWidgetTemplate : WidgetTemplateBase
         ChartGroupConfiguration[] chartGroups = BuildChartGroups(context, dashboardTemplatedStringResolver);
 
         // If every group was skipped (hidden when empty, or a missing data source set to hide),
-        // the whole widget is dropped even though series were configured.
-        if (!chartGroups.Any())
+        // the widget is dropped only when it hides if not configured.
+        if (!chartGroups.Any() && HideIfNotConfigured)
         {
             return null;
         }

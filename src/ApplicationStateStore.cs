@@ -43,9 +43,9 @@ public sealed class ApplicationStateStore : IDisposable
     {
         ObjectDisposedException.ThrowIf(disposed, this);
 
-        // Region and key are joined with an underscore, so region "a_b" with key "c" and region
-        // "a" with key "b_c" both give "a_b_c".
-        string combinedKey = $"{region}_{key}";
+        // Region and key are joined after the region's length, so region "a_b" with key "c" and
+        // region "a" with key "b_c" give two keys.
+        string combinedKey = $"{region.Length}:{region}_{key}";
 
         return memoryCache.TryGetValue(combinedKey, out value);
     }
@@ -92,7 +92,7 @@ public sealed class ApplicationStateStore : IDisposable
         // Added after the caller's delegate runs, so a caller's own eviction callbacks are kept.
         options.PostEvictionCallbacks.Add(postEvictionCallbackRegistration);
         
-        string combinedKey = $"{region}_{key}";
+        string combinedKey = $"{region.Length}:{region}_{key}";
 
         memoryCache.Set(combinedKey, value, options);
         
@@ -122,7 +122,7 @@ public sealed class ApplicationStateStore : IDisposable
     {
         ObjectDisposedException.ThrowIf(disposed, this);
 
-        string combinedKey = $"{region}_{key}";
+        string combinedKey = $"{region.Length}:{region}_{key}";
 
         // Removing also fires the eviction callback registered in Set.
         memoryCache.Remove(combinedKey);

@@ -123,12 +123,18 @@ public class PolymorphicJsonConverter<T> : JsonConverter<T> where T : class
 
     private static Type? GetSubtypeMatchingDiscriminator(Type objectType, string discriminator)
     {
-        // Cached per (type, discriminator) pair, including null results, so a name that is not
-        // found is never looked up again while the process runs.
-        return PolymorphicJsonConverterCache.DiscriminatorTypesCache.GetOrAdd((objectType, discriminator), tpl =>
+        // Cached per (type, discriminator) pair; a name that is not found is dropped again, so the
+        // cache holds only known subtypes whatever the input.
+        var result = PolymorphicJsonConverterCache.DiscriminatorTypesCache.GetOrAdd((objectType, discriminator), tpl =>
         {
             return GetSubtypeMatchingDiscriminatorFromAssemblyTypesRegistry(tpl.Item1, tpl.Item2);
         });
+        if (result is null)
+        {
+            PolymorphicJsonConverterCache.DiscriminatorTypesCache.TryRemove((objectType, discriminator), out _);
+        }
+
+        return result;
     }
 
     private static Type? GetSubtypeMatchingDiscriminatorFromAssemblyTypesRegistry(Type objectType, string discriminator)
@@ -146,9 +152,9 @@ public class PolymorphicJsonConverter<T> : JsonConverter<T> where T : class
             {
                 return result;
             }
-            // Moves to the base type when nothing matches, so subtypes of an ancestor of the
-            // requested type are also considered.
-            currentType = currentType.GetTypeInfo().BaseType;
+            // Moves to the base type when nothing matches, up to T and no further, so only
+            // subtypes of T are considered.
+            currentType = currentType == typeof(T) ? null : currentType.GetTypeInfo().BaseType;
         }
         return null;
     }

@@ -64,9 +64,8 @@ public record ObservabilityOptions
 
     /// <summary>
     /// Returns without touching options when traces are off. The Seq branch reads only the Seq
-    /// settings. The OpenTelemetry branch needs Default.Endpoint to be non-empty from configuration
-    /// or OTEL_EXPORTER_OTLP_ENDPOINT, even when Traces.Endpoint is set, because the default is
-    /// applied before the override.
+    /// settings. The OpenTelemetry branch takes Default.Endpoint, from configuration or
+    /// OTEL_EXPORTER_OTLP_ENDPOINT, where it is set, then Traces.Endpoint over it.
     /// </summary>
     public void SetupTracesExporter(OtlpExporterOptions options)
     {
@@ -87,8 +86,11 @@ public record ObservabilityOptions
         }
         else // OpenTelemetry exporter
         {
-            // Set defaults first.
-            options.Endpoint = new Uri(OpenTelemetry.Default.Endpoint);
+            // Set defaults first; with no default endpoint, the exporter's own stays until the override.
+            if (!String.IsNullOrEmpty(OpenTelemetry.Default.Endpoint))
+            {
+                options.Endpoint = new Uri(OpenTelemetry.Default.Endpoint);
+            }
             options.Protocol = OpenTelemetry.Default.Protocol switch
             {
                 OpenTelemetryMandatoryProtocol.HttpProtobuf => OtlpExportProtocol.HttpProtobuf,
@@ -118,7 +120,7 @@ public record ObservabilityOptions
 
     /// <summary>
     /// Metrics always go to the OpenTelemetry settings. The same rule applies: Default.Endpoint
-    /// must be usable before any Metrics.Endpoint override replaces it.
+    /// where it is set, then any Metrics.Endpoint override over it.
     /// </summary>
     public void SetupMetricsExporter(OtlpExporterOptions options)
     {
@@ -127,8 +129,11 @@ public record ObservabilityOptions
             return;
         }
 
-        // Set defaults first.
-        options.Endpoint = new Uri(OpenTelemetry.Default.Endpoint);
+        // Set defaults first; with no default endpoint, the exporter's own stays until the override.
+        if (!String.IsNullOrEmpty(OpenTelemetry.Default.Endpoint))
+        {
+            options.Endpoint = new Uri(OpenTelemetry.Default.Endpoint);
+        }
         options.Protocol = OpenTelemetry.Default.Protocol switch
         {
             OpenTelemetryMandatoryProtocol.HttpProtobuf => OtlpExportProtocol.HttpProtobuf,

@@ -101,7 +101,11 @@ public class JsonEnumMemberConverter : JsonConverterFactory
         /// <inheritdoc />
         public override void Write(Utf8JsonWriter writer, TEnum value, JsonSerializerOptions options)
         {
-            cacheByEnum.TryGetValue(value, out var jsonValue);
+            if (!cacheByEnum.TryGetValue(value, out var jsonValue))
+            {
+                throw new InvalidOperationException($"Enum member not found for '{value}' in {typeof(TEnum).Name}.");
+            }
+
             writer.WriteStringValue(jsonValue);
         }
     }

@@ -58,7 +58,8 @@ public static class JsonExtensions
             JsonValueKind.Array => element.EnumerateArray().Select(child => child.GetCLRValue()).ToArray(),
             JsonValueKind.False => false,
             JsonValueKind.Null or JsonValueKind.Undefined => null,
-            JsonValueKind.Number => element.GetDouble(),
+            // An integer that a double cannot hold exactly stays a long.
+            JsonValueKind.Number => element.TryGetInt64(out var integer) && integer != (long)element.GetDouble() ? integer : element.GetDouble(),
             JsonValueKind.Object => element.EnumerateObject().ToDictionary(child => child.Name,
                 child => child.Value.GetCLRValue()),
             JsonValueKind.String => element.GetString(),

@@ -30,8 +30,12 @@ public class JsonObjectConverter : JsonConverterFactory
         /// <inheritdoc />
         public override object Read(ref Utf8JsonReader reader, Type typeToConvert, JsonSerializerOptions options)
         {
-            // convert json to dictionary
-            var dictionary = JsonSerializer.Deserialize<JsonElement>(ref reader, options).ToDictionary();
+            // convert json to dictionary; an array, string or number is returned as its value
+            var value = JsonSerializer.Deserialize<JsonElement>(ref reader, options).GetCLRValue();
+            if (value is not Dictionary<string, object> dictionary)
+            {
+                return value;
+            }
 
             // if type is explicitly set on dictionary, then get type and create and return it
             if (typeToConvert != typeof(JsonElement)
@@ -54,6 +58,12 @@ public class JsonObjectConverter : JsonConverterFactory
         public override void Write(Utf8JsonWriter writer, object value, JsonSerializerOptions options)
         {
             var dictionary = value.ToDictionary(options);
+            if (dictionary is null)
+            {
+                // an array, string or number is written as its value
+                JsonSerializer.Serialize(writer, value, value.GetType(), options);
+                return;
+            }
 
             // Only set type for non dictionary based object
             if (value is not (JsonElement or Dictionary<string, object>))

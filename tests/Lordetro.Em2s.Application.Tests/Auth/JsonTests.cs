@@ -45,6 +45,9 @@ public class JsonTests
 
         Assert.Equal(MenuCategory.System, Assert.IsType<MenuItemExternalUrl>(read).Category);
         Assert.Contains("'Nope'", Assert.Throws<InvalidOperationException>(() => JsonSerializer.Deserialize<MenuItemBase>("{\"discriminator\":\"Nope\"}", Camel)).Message);
+        Assert.DoesNotContain((typeof(MenuItemBase), "Nope"), PolymorphicJsonConverterCache.DiscriminatorTypesCache.Keys);
+        // A type that is not a menu item is not looked for.
+        Assert.Contains("'Point'", Assert.Throws<InvalidOperationException>(() => JsonSerializer.Deserialize<MenuItemBase>("{\"discriminator\":\"Point\"}", Camel)).Message);
         Assert.Throws<InvalidOperationException>(() => JsonSerializer.Deserialize<MenuItemBase>("{\"label\":\"x\"}", Camel));
         Assert.Throws<ArgumentException>(() => new JsonConverterWithParameterAttribute(typeof(string)));
     }
@@ -77,12 +80,15 @@ public class JsonTests
         var dictionary = JsonSerializer.Deserialize<Dictionary<string, object>>(json, options);
         var envelope = JsonSerializer.Deserialize<Envelope>(JsonSerializer.Serialize(new Envelope { Payload = new Point { X = 4, Name = "p" } }));
         var plain = JsonSerializer.Deserialize<Envelope>("{\"Payload\":{\"X\":4}}");
+        var list = JsonSerializer.Deserialize<Envelope>("{\"Payload\":[4,\"p\"]}");
 
         Assert.Equal(1L, dictionary["a"]);
         Assert.Equal(new object[] { true, "x", 1.5, null }, Assert.IsType<List<object>>(Assert.IsType<Dictionary<string, object>>(dictionary["b"])["c"]));
         Assert.Equal(json, JsonSerializer.Serialize(dictionary, options));
         Assert.Equal((4, "p"), (Assert.IsType<Point>(envelope.Payload).X, ((Point)envelope.Payload).Name));
         Assert.Equal(4.0, Assert.IsType<Dictionary<string, object>>(plain.Payload)["X"]);
+        Assert.Equal(new object[] { 4.0, "p" }, list.Payload);
+        Assert.Equal("{\"Payload\":[4,\"p\"]}", JsonSerializer.Serialize(list));
         Assert.Equal(new Point { X = 2 }.ToDictionary()["X"], 2.0);
         Assert.Equal("q", new Dictionary<string, object> { ["Name"] = "q" }.ToObject<Point>().Name);
         Assert.Equal("\"Access Environment Manager workspace\"", JsonSerializer.Serialize(PlatformHierarchicalPermissions.WorkspaceAccess.DisplayName, Camel));

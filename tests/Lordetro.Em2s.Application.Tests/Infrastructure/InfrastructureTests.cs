@@ -195,6 +195,18 @@ public class InfrastructureTests
 
         Assert.Equal(("http://traces:4318/v1/traces", OtlpExportProtocol.HttpProtobuf), (traces.Endpoint.ToString(), traces.Protocol));
         Assert.Equal(("http://collector:4317/", OtlpExportProtocol.Grpc), (metrics.Endpoint.ToString(), metrics.Protocol));
+
+        // With no general endpoint, each signal's own endpoint is taken.
+        var own = ObservabilityOptions.GetObservabilityOptions(new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string>
+        {
+            ["Observability:Exporter:Traces"] = "OpenTelemetry",
+            ["Observability:Exporter:Metrics"] = "OpenTelemetry",
+            ["Observability:OpenTelemetry:Traces:Endpoint"] = "http://traces:4317/",
+            ["Observability:OpenTelemetry:Metrics:Endpoint"] = "http://metrics:4317/",
+        }).Build());
+        own.SetupTracesExporter(traces);
+        own.SetupMetricsExporter(metrics);
+        Assert.Equal(("http://traces:4317/", "http://metrics:4317/"), (traces.Endpoint.ToString(), metrics.Endpoint.ToString()));
         Assert.Throws<ArgumentException>(() => ObservabilityOptions.GetObservabilityOptions(
             new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string> { ["OTEL_EXPORTER_OTLP_PROTOCOL"] = "xml" }).Build()));
     }

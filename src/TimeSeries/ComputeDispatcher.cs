@@ -54,11 +54,12 @@ namespace Lordetro.Em2s.Application.TimeSeries
             }
         }
 
+        private static int computingCount;
+
         /// <summary>
-        /// Static, so it is shared by all dispatchers in the process; with overlapping sessions,
-        /// the first to finish resets it to false while others are still running.
+        /// Static, so it is shared by all dispatchers in the process; true while any of them computes.
         /// </summary>
-        public static bool ComputingInProgress { get; private set; }
+        public static bool ComputingInProgress => Volatile.Read(ref computingCount) > 0;
 
         public bool DeleteExistingDataSamples { get; set; }
 
@@ -138,7 +139,7 @@ namespace Lordetro.Em2s.Application.TimeSeries
             }
             try
             {
-                ComputingInProgress = true;
+                Interlocked.Increment(ref computingCount);
                 foreach (InputTimeSeriesComputeOptions item in list)
                 {
                     item.MaxDegreeOfParallelism = maxDegreeOfParallelism;
@@ -163,7 +164,7 @@ namespace Lordetro.Em2s.Application.TimeSeries
             }
             finally
             {
-                ComputingInProgress = false;
+                Interlocked.Decrement(ref computingCount);
                 // The logging scope is disposed on every Flush, so a second Flush or the Flush
                 // inside Dispose runs outside it.
                 loggingScope?.Dispose();

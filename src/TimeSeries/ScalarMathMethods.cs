@@ -31,10 +31,10 @@ internal static class ScalarMathMethods
                 // IncrementalSum ignores aggregationPeriod. It keeps only valid samples within
                 // [startDate, endDate], with both ends included.
                 List<DataSample<double>> validSample = list.Where(d => d.IsValid && d.Time >= startDate && d.Time <= endDate).ToList();
-                if (validSample.Count > 0 && validSample.First().Time != startDate)
+                if (validSample.Count > 0 && (validSample.First().Time != startDate || validSample.First().Value.Equals(0.0)))
                 {
                     // Anchors the running total at zero on startDate unless the first sample
-                    // already falls there.
+                    // already falls there with a value, which then gives the first point.
                     dataSampleList.Add(DataSample.Create(startDate, 0.0));
                 }
 

@@ -121,7 +121,7 @@ public class DashboardTests
     }
 
     [Fact]
-    public async Task D3_a_chart_whose_groups_are_all_skipped_stays_unless_it_hides_when_not_configured()
+    public async Task D3_a_chart_whose_groups_are_all_skipped_stays_unless_it_hides_when_not_configured_and_a_gauge_without_data_source_is_dropped()
     {
         var dashboard = await GenerateAsync("chart");
 

@@ -178,11 +178,11 @@ namespace FendaVia.Em2s.TimeSeries
         [ReturnsNonMissingDataSamples]
         public static DataSample<double>[] SimplifyDataSample(DateTime startTime, DateTime endTime, DataSample<double>[] dataSamples, int threshold = 1000, double deadBand = 0.1)
         {
-            // Arrays shorter than the threshold are returned as is, including any missing samples;
-            // only larger arrays go through the filtering below.
+            // Arrays shorter than the threshold are returned without their missing samples; only
+            // larger arrays go through the filtering below.
             if (dataSamples.Length < threshold)
             {
-                return dataSamples;
+                return dataSamples.Where(d => d.IsNotMissing()).ToArray();
             }
 
             var simplified = new List<DataSample<double>>();

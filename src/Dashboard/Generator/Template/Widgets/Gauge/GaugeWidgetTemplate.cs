@@ -30,8 +30,7 @@ public class GaugeWidgetTemplate : WidgetTemplateBase
     public int RangeThickness { get; init; }
 
     /// <summary>
-    /// Gets or sets the position of the gauge. Can be <see cref="GaugeWidgetTemplateLabelPosition.RadialOutside"/> 
-    /// or <see cref="GaugeWidgetTemplateLabelPosition.Center"/>.
+    /// Gets or sets the position of the label, one of the <see cref="GaugeWidgetLabelPosition"/> positions.
     /// </summary>
     public GaugeWidgetTemplateLabelPosition LabelPosition { get; init; }
 
@@ -40,7 +39,7 @@ public class GaugeWidgetTemplate : WidgetTemplateBase
     /// </summary>
     public DataSourceReferenceTemplate DataSource { get; init; }
 
-    public override WidgetBuilder CreateBuilder(WidgetGenerationContext context)
+    public override WidgetBuilder? CreateBuilder(WidgetGenerationContext context)
     {
         // The resolver is chosen by the runtime type name of the data source, so a null DataSource
         // throws here.
@@ -53,9 +52,12 @@ public class GaugeWidgetTemplate : WidgetTemplateBase
             .WithEntityInstance(context.Entity)
             .Build();
 
-        // The resolved value is used without a null check, so an unresolved data source throws on
-        // the next line.
+        // An unresolved data source drops the widget.
         WidgetScalarDataSource dataSource = dataSourceResolver.Resolve(widgetDataSourceGenerationContext, DataSource);
+        if (dataSource is null)
+        {
+            return null;
+        }
 
         GaugeWidgetBuilder builder = GaugeWidgetBuilder.GaugeWidget
             .WithDataSource(dataSource.DataSource)

@@ -59,7 +59,7 @@ public static class JsonExtensions
             JsonValueKind.False => false,
             JsonValueKind.Null or JsonValueKind.Undefined => null,
             // An integer that a double cannot hold exactly stays a long.
-            JsonValueKind.Number => element.TryGetInt64(out var integer) && integer != (long)element.GetDouble() ? integer : element.GetDouble(),
+            JsonValueKind.Number => element.TryGetInt64(out var integer) && integer != (long)element.GetDouble() ? (object)integer : element.GetDouble(),
             JsonValueKind.Object => element.EnumerateObject().ToDictionary(child => child.Name,
                 child => child.Value.GetCLRValue()),
             JsonValueKind.String => element.GetString(),

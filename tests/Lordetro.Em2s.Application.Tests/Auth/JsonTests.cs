@@ -81,6 +81,7 @@ public class JsonTests
         var envelope = JsonSerializer.Deserialize<Envelope>(JsonSerializer.Serialize(new Envelope { Payload = new Point { X = 4, Name = "p" } }));
         var plain = JsonSerializer.Deserialize<Envelope>("{\"Payload\":{\"X\":4}}");
         var list = JsonSerializer.Deserialize<Envelope>("{\"Payload\":[4,\"p\"]}");
+        var large = JsonSerializer.Deserialize<Envelope>("{\"Payload\":{\"X\":9007199254740993}}");
 
         Assert.Equal(1L, dictionary["a"]);
         Assert.Equal(new object[] { true, "x", 1.5, null }, Assert.IsType<List<object>>(Assert.IsType<Dictionary<string, object>>(dictionary["b"])["c"]));
@@ -88,6 +89,7 @@ public class JsonTests
         Assert.Equal((4, "p"), (Assert.IsType<Point>(envelope.Payload).X, ((Point)envelope.Payload).Name));
         Assert.Equal(4.0, Assert.IsType<Dictionary<string, object>>(plain.Payload)["X"]);
         Assert.Equal(new object[] { 4.0, "p" }, list.Payload);
+        Assert.Equal(9007199254740993L, Assert.IsType<Dictionary<string, object>>(large.Payload)["X"]);
         Assert.Equal("{\"Payload\":[4,\"p\"]}", JsonSerializer.Serialize(list));
         Assert.Equal(new Point { X = 2 }.ToDictionary()["X"], 2.0);
         Assert.Equal("q", new Dictionary<string, object> { ["Name"] = "q" }.ToObject<Point>().Name);

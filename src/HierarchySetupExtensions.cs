@@ -146,14 +146,14 @@ public static class HierarchySetupExtensions
     public static RuntimeInitializationContext RegisterNavigationHierarchyNodeFilter<TFilter>(this RuntimeInitializationContext context)
         where TFilter : HierarchyNodeFilterBase
     {
-        return RegisterHierarchyNodeFilter<TFilter>(context, (string)DefaultHierarchyDefinitions.NavigationHierarchy);
+        return RegisterHierarchyNodeFilter<TFilter>(context, DefaultHierarchyDefinitions.NavigationHierarchy);
     }
 
     [Obsolete("This method is now accessible through the RuntimeInitializationContext.Features.Hierarchy() options.")]
     public static RuntimeInitializationContext RegisterWorkspaceHierarchyNodeFilter<TFilter>(this RuntimeInitializationContext context)
         where TFilter : HierarchyNodeFilterBase
     {
-        return RegisterHierarchyNodeFilter<TFilter>(context, (string)DefaultHierarchyDefinitions.WorkspaceHierarchy);
+        return RegisterHierarchyNodeFilter<TFilter>(context, DefaultHierarchyDefinitions.WorkspaceHierarchy);
     }
 
     internal static HierarchyNodeTranslatorBase GetHierarchyNodeTranslator(this System.IServiceProvider serviceProvider, string hierarchyName, HierarchyNode node)

@@ -51,7 +51,7 @@ public static class HierarchySetupExtensions
         return services;
     }
 
-    [Obsolete("This method is now accessible through the RuntimeInitializationContext.Features.Hierarchy() options.")]
+    [Obsolete(UseHierarchyFeatureOptionsInsteadObsoleteMessage)]
     public static RuntimeInitializationContext RegisterHierarchyNodeTranslator<THierarchyNode, TTranslator>(this RuntimeInitializationContext context, string hierarchyName)
         where THierarchyNode : HierarchyNode
         where TTranslator : HierarchyNodeTranslator<THierarchyNode>
@@ -79,7 +79,7 @@ public static class HierarchySetupExtensions
         return context;
     }
 
-    [Obsolete("This method is now accessible through the RuntimeInitializationContext.Features.Hierarchy() options.")]
+    [Obsolete(UseHierarchyFeatureOptionsInsteadObsoleteMessage)]
     public static RuntimeInitializationContext RegisterHierarchyNodeFilter<TFilter>(this RuntimeInitializationContext context,
         string hierarchyName)
         where TFilter : HierarchyNodeFilterBase
@@ -142,14 +142,14 @@ public static class HierarchySetupExtensions
         return context;
     }
 
-    [Obsolete("This method is now accessible through the RuntimeInitializationContext.Features.Hierarchy() options.")]
+    [Obsolete(UseHierarchyFeatureOptionsInsteadObsoleteMessage)]
     public static RuntimeInitializationContext RegisterNavigationHierarchyNodeFilter<TFilter>(this RuntimeInitializationContext context)
         where TFilter : HierarchyNodeFilterBase
     {
         return RegisterHierarchyNodeFilter<TFilter>(context, DefaultHierarchyDefinitions.NavigationHierarchy);
     }
 
-    [Obsolete("This method is now accessible through the RuntimeInitializationContext.Features.Hierarchy() options.")]
+    [Obsolete(UseHierarchyFeatureOptionsInsteadObsoleteMessage)]
     public static RuntimeInitializationContext RegisterWorkspaceHierarchyNodeFilter<TFilter>(this RuntimeInitializationContext context)
         where TFilter : HierarchyNodeFilterBase
     {

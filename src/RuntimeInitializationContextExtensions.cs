@@ -53,7 +53,7 @@ public static class RuntimeInitializationContextExtensions
         return context;
     }
 
-    [Obsolete("This method is now accessible through the RuntimeInitializationContext.Features.Infrasructure(options => oprions.ConfigureOpenApi()) options.")]
+    [Obsolete(UseOpenApiFeatureOptionsInsteadObsoleteMessage)]
     private class PrivateReadOnlyPropertyFixSchemaProcessor : ISchemaProcessor
     {
         public void Process(SchemaProcessorContext context)

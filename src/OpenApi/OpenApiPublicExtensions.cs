@@ -72,19 +72,19 @@ internal static class OpenApiPublicExtensions
 
 			// This is true when MVC has the System.Text.Json output formatter, and it picks which
 			// serializer settings are read below.
-			var useNewtonsoft = mvcOptions.Value.OutputFormatters.Any(f => f.GetType().Name == "SystemTextJsonOutputFormatter");
+			var useSystemTextJson = mvcOptions.Value.OutputFormatters.Any(f => f.GetType().Name == "SystemTextJsonOutputFormatter");
 
 			// Get Newtonsoft JSON Serializer Settings
 			var newtonsoftSettings = AspNetCoreOpenApiDocumentGenerator.GetJsonSerializerSettings(services);
 
 			// Get System.Text.Json Serializer Settings
-			var systemTextJsonSettings = useNewtonsoft
+			var systemTextJsonSettings = useSystemTextJson
 				? AspNetCoreOpenApiDocumentGenerator.GetSystemTextJsonSettings(services)
 				: services.GetService<IOptions<Microsoft.AspNetCore.Http.Json.JsonOptions>>()?.Value.SerializerOptions;
 
 
 			// Set Serializer Settings
-			if (newtonsoftSettings != null && !useNewtonsoft)
+			if (newtonsoftSettings != null && !useSystemTextJson)
 			{
 				var jsonSchemaGeneratorSettings =
 					new NewtonsoftJsonSchemaGeneratorSettings { SerializerSettings = newtonsoftSettings };
@@ -122,9 +122,9 @@ internal static class OpenApiPublicExtensions
 			}
 
 			// Add Operation Processors from DI
-			foreach (var operationArray in services.GetRequiredService<IEnumerable<IOperationProcessor>>())
+			foreach (var operationProcessor in services.GetRequiredService<IEnumerable<IOperationProcessor>>())
 			{
-				settings.OperationProcessors.Add(operationArray);
+				settings.OperationProcessors.Add(operationProcessor);
 			}
 
 			// A distinct registration type keeps public documents apart from the ones registered

@@ -59,8 +59,8 @@ public class JsonEnumMemberConverter : JsonConverterFactory
         public InternalJsonEnumMemberConverter()
         {
             var type = typeof(TEnum);
-            var names = Enum.GetValues(type);
-            foreach (var member in names)
+            var values = Enum.GetValues(type);
+            foreach (var member in values)
             {
                 var name = Enum.GetName(type, member);
                 var enumMemberValue = type.GetField(name)

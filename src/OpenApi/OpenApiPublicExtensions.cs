@@ -89,15 +89,13 @@ internal static class OpenApiPublicExtensions
 				var jsonSchemaGeneratorSettings =
 					new NewtonsoftJsonSchemaGeneratorSettings { SerializerSettings = newtonsoftSettings };
 
-				var mvcOP = mvcOptions.Value;
-				settings.ApplySettings(jsonSchemaGeneratorSettings, mvcOP);
+				settings.ApplySettings(jsonSchemaGeneratorSettings, mvcOptions.Value);
 			}
 			else if (systemTextJsonSettings != null)
 			{
 				var jsonSchemaGeneratorSettings = new SystemTextJsonSchemaGeneratorSettings {SerializerOptions = systemTextJsonSettings};
-				var mvcOP = mvcOptions.Value;
 
-				settings.ApplySettings( jsonSchemaGeneratorSettings, mvcOP);
+				settings.ApplySettings(jsonSchemaGeneratorSettings, mvcOptions.Value);
 			}
 			else
 			{

@@ -18,7 +18,7 @@ public sealed class AuditLogActionDefinition : AuditItemBase
         ValidationHelper.IsNotNullOrWhiteSpace(name, nameof(name));
         // The display name is checked through its string conversion, so a name that converts to
         // blank text is refused.
-        ValidationHelper.IsNotNullOrWhiteSpace((string)displayName, nameof(displayName));
+        ValidationHelper.IsNotNullOrWhiteSpace(displayName, nameof(displayName));
 
         return new AuditLogActionDefinition
         {

@@ -13,7 +13,7 @@ public sealed class AuditLogCategory : AuditItemBase
     {
         // A blank key or display name is rejected before the category exists.
         ValidationHelper.IsNotNullOrWhiteSpace(key, nameof(key));
-        ValidationHelper.IsNotNullOrWhiteSpace((string)displayName, nameof(displayName));
+        ValidationHelper.IsNotNullOrWhiteSpace(displayName, nameof(displayName));
 
         return new AuditLogCategory
         {

@@ -55,10 +55,10 @@ public static class HierarchyNodeTranslatorExtensions
 
         if (view?.Parent != null)
         {
-            hierarchyNodeModel.ParentName = (string)view.Parent.Name;
+            hierarchyNodeModel.ParentName = view.Parent.Name;
             // RelevantParentName is only filled when a direct parent exists, even though it is
             // read from the node itself.
-            hierarchyNodeModel.RelevantParentName = (string)view.Node.RelevantParent.Name;
+            hierarchyNodeModel.RelevantParentName = view.Node.RelevantParent.Name;
         }
 
         return hierarchyNodeModel;

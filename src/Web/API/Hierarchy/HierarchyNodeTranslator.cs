@@ -18,8 +18,7 @@ public abstract class HierarchyNodeTranslator<THierarchyNode> : HierarchyNodeTra
             throw new InvalidOperationException();
         }
 
-        var model = OnTranslate(node, context);
-        return model;
+        return OnTranslate(node, context);
     }
 
     protected abstract HierarchyNodeModel OnTranslate(THierarchyNode node, IHierarchyNodeTranslationContext context);

@@ -203,7 +203,7 @@ public abstract class MenuItemBuilder
         foreach (var t in types)
         {
             // Appends, so repeated calls accumulate device types instead of replacing them.
-            DeviceTypes.AddRange([t]);
+            DeviceTypes.Add(t);
         }
         return this;
     }
@@ -283,11 +283,11 @@ public abstract class MenuItemBuilder
 
         if (permissions.Length == 1)
         {
-            Permissions.AddRange([SingleMenuPermission.Create(permissions[0])]);
+            Permissions.Add(SingleMenuPermission.Create(permissions[0]));
         }
         else
         {
-            Permissions.AddRange([AndOperatorMenuPermissions.Create(permissions)]);
+            Permissions.Add(AndOperatorMenuPermissions.Create(permissions));
         }
 
         return this;
@@ -300,7 +300,7 @@ public abstract class MenuItemBuilder
     {
         ValidationHelper.IsNotNull(permissions, nameof(permissions));
 
-        Permissions.AddRange([OrOperatorMenuPermissions.Create(permissions)]);
+        Permissions.Add(OrOperatorMenuPermissions.Create(permissions));
 
         return this;
     }
@@ -311,11 +311,11 @@ public abstract class MenuItemBuilder
 
         if (profilePermissions.Length == 1)
         {
-            ProfilePermissions.AddRange([SingleMenuProfilePermission.Create(profilePermissions[0])]);
+            ProfilePermissions.Add(SingleMenuProfilePermission.Create(profilePermissions[0]));
         }
         else
         {
-            ProfilePermissions.AddRange([AndOperatorMenuProfilePermissions.Create(profilePermissions)]);
+            ProfilePermissions.Add(AndOperatorMenuProfilePermissions.Create(profilePermissions));
         }
 
         return this;
@@ -325,7 +325,7 @@ public abstract class MenuItemBuilder
     {
         ValidationHelper.IsNotNull(profilePermissions, nameof(profilePermissions));
 
-        ProfilePermissions.AddRange([OrOperatorMenuProfilePermissions.Create(profilePermissions)]);
+        ProfilePermissions.Add(OrOperatorMenuProfilePermissions.Create(profilePermissions));
 
         return this;
     }

@@ -56,7 +56,7 @@ public sealed class RoleDefinition
 
         // Only the Administrator value of PlatformRoles yields an admin role; any other enum, even
         // one with the same name, does not.
-        var isAdmin = role is PlatformRoles roles && roles == PlatformRoles.Administrator;
+        var isAdmin = role is PlatformRoles platformRole && platformRole == PlatformRoles.Administrator;
 
         return new RoleDefinition(moduleName, role.ToString(), @isAdmin, displayName, permissions);
     }

@@ -92,9 +92,9 @@ public static class WebApplicationSetupExtensions
         ValidationHelper.IsNotNullOrWhiteSpace(physicalPath, nameof(physicalPath));
         
         // A missing directory gives a provider that serves nothing instead of failing at startup.
-        var deviceFileProvider = CreateSafeFileProvider(physicalPath);
+        var physicalFileProvider = CreateSafeFileProvider(physicalPath);
 
-        UseCustomStaticFiles(app, path, deviceFileProvider, true);
+        UseCustomStaticFiles(app, path, physicalFileProvider, true);
     }
     
     /// <summary>
@@ -107,9 +107,9 @@ public static class WebApplicationSetupExtensions
     {
         ValidationHelper.IsNotNullOrWhiteSpace(physicalPath, nameof(physicalPath));
         
-        var deviceFileProvider = CreateSafeFileProvider(physicalPath);
+        var physicalFileProvider = CreateSafeFileProvider(physicalPath);
 
-        UseCustomStaticFiles(app, path, deviceFileProvider, false);
+        UseCustomStaticFiles(app, path, physicalFileProvider, false);
     }
 
     /// <summary>

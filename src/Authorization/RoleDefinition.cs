@@ -58,7 +58,7 @@ public sealed class RoleDefinition
         // one with the same name, does not.
         var isAdmin = role is PlatformRoles platformRole && platformRole == PlatformRoles.Administrator;
 
-        return new RoleDefinition(moduleName, role.ToString(), @isAdmin, displayName, permissions);
+        return new RoleDefinition(moduleName, role.ToString(), isAdmin, displayName, permissions);
     }
 
     /// <summary>

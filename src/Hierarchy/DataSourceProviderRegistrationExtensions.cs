@@ -60,7 +60,7 @@ public static class DataSourceProviderRegistrationExtensions
         ValidationHelper.IsNotNullOrWhiteSpace(hierarchyName, nameof(hierarchyName));
 
         var providerType = typeof(TProvider);
-        var dataSourceProviderType = typeof(THierarchyNode);
+        var hierarchyNodeType = typeof(THierarchyNode);
 
         // Rejects a second provider for the same node type, hierarchy and view, compared
         // case-insensitively; only registrations added as instances are seen.
@@ -69,7 +69,7 @@ public static class DataSourceProviderRegistrationExtensions
             if (serviceDescriptor.ImplementationInstance is not DataSourceProviderRegistrationBase existingProvider)
                 continue;
 
-            if (existingProvider.HierarchyNodeType != dataSourceProviderType)
+            if (existingProvider.HierarchyNodeType != hierarchyNodeType)
                 continue;
 
             if (!existingProvider.HierarchyName.Equals(hierarchyName, StringComparison.OrdinalIgnoreCase))
@@ -80,7 +80,7 @@ public static class DataSourceProviderRegistrationExtensions
 
             // Throws before anything is added, so a failed call leaves the service collection
             // unchanged.
-            throw new MultipleRegistrationNotAllowedException($"The data source provider '{providerType}' on the hierarchy '{hierarchyName}', the view '{viewName}' and the node type {dataSourceProviderType.Name} is already registered with {existingProvider.ProviderType} type");
+            throw new MultipleRegistrationNotAllowedException($"The data source provider '{providerType}' on the hierarchy '{hierarchyName}', the view '{viewName}' and the node type {hierarchyNodeType.Name} is already registered with {existingProvider.ProviderType} type");
         }
 
         var registration = new DataSourceProviderRegistration<TProvider, THierarchyNode>(viewName, hierarchyName);

@@ -12,14 +12,14 @@ namespace Lordetro.Em2s.Application.Hierarchy;
 /// </summary>
 internal class HierarchyDependencyGraph : IHierarchyDependencyGraph
 {
-    private readonly HierarchyEntityRegistrationBase[] registrationsEntitiesTypes;
+    private readonly HierarchyEntityRegistrationBase[] entityRegistrations;
 
     public HierarchyDependencyGraph(IEnumerable<HierarchyNavigationEntityRegistration> hierarchyNavigationEntityRegistration,
         IEnumerable<HierarchyRootEntityRegistration> hierarchyRootEntityRegistration)
     {
         // The cast lets both registration kinds be concatenated into one array of the common base
         // type.
-        registrationsEntitiesTypes = hierarchyNavigationEntityRegistration.Cast<HierarchyEntityRegistrationBase>()
+        entityRegistrations = hierarchyNavigationEntityRegistration.Cast<HierarchyEntityRegistrationBase>()
             .Concat(hierarchyRootEntityRegistration).ToArray();
     }
 
@@ -52,8 +52,8 @@ internal class HierarchyDependencyGraph : IHierarchyDependencyGraph
         {
             // Entities whose type matches no registration stay out of the graph, so parent links
             // through them never close a cycle.
-            var suitableRegistration = registrationsEntitiesTypes.Any(r => r.Match(entity.GetType()));
-            if (suitableRegistration)
+            var hasMatchingRegistration = entityRegistrations.Any(r => r.Match(entity.GetType()));
+            if (hasMatchingRegistration)
             {
                 var node = result.AddNode(entity);
                 // Throws on a duplicate Id among matching entities.

@@ -38,7 +38,7 @@ internal class HierarchyNodeFiltersFactory
         var configuredFilters = selectedRegistrations
             .Select(r => serviceProvider.GetRequiredService(r.FilterType) as HierarchyNodeFilterBase);
 
-        var dynamicalyFilters = versionedHierarchyNodeFilters
+        var versionedFilters = versionedHierarchyNodeFilters
             .GetVersionedHierarchyNodeFilterRegistrations()
             .Where(r =>
                 string.Equals(hierarchyName, r.HierarchyName, StringComparison.OrdinalIgnoreCase) &&
@@ -46,6 +46,6 @@ internal class HierarchyNodeFiltersFactory
             ).Select(r => ActivatorUtilities.GetServiceOrCreateInstance(serviceProvider, r.FilterType) as HierarchyNodeFilterBase);
 
         // Configured filters come first. The lazy queries run here, once per call.
-        return configuredFilters.Concat(dynamicalyFilters).ToList();
+        return configuredFilters.Concat(versionedFilters).ToList();
     }
 }

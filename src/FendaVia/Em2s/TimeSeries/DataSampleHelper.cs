@@ -209,7 +209,7 @@ namespace FendaVia.Em2s.TimeSeries
             DataSample<double> max = null;
 
             // files all data on a line if the point is between the time range
-            foreach (var test in withoutMissingDatas.Skip(1))
+            foreach (var sample in withoutMissingDatas.Skip(1))
             {
                 // The time step is the whole range divided by threshold, e.g. a 10,000 second
                 // range with threshold 1000 gives 10 seconds; a sample further than that from the
@@ -217,10 +217,10 @@ namespace FendaVia.Em2s.TimeSeries
                 // A change of validity or status also closes the bucket, so the bad value is kept as a
                 // point after the bucket's min and max, in time order. The last sample closes the
                 // last bucket the same way.
-                if (test.Time - lastSimplifiedDataSample.Time > timeStep ||
-                    lastSimplifiedDataSample.IsValid != test.IsValid ||
-                    lastSimplifiedDataSample.Status.Name != test.Status.Name ||
-                    test == withoutMissingDatas[^1])
+                if (sample.Time - lastSimplifiedDataSample.Time > timeStep ||
+                    lastSimplifiedDataSample.IsValid != sample.IsValid ||
+                    lastSimplifiedDataSample.Status.Name != sample.Status.Name ||
+                    sample == withoutMissingDatas[^1])
                 {
                     // end of time range
                     if (min != null)
@@ -262,8 +262,8 @@ namespace FendaVia.Em2s.TimeSeries
                     }
 
                     // add the current time range sample
-                    simplified.Add(test);
-                    lastSimplifiedDataSample = test;
+                    simplified.Add(sample);
+                    lastSimplifiedDataSample = sample;
                 }
                 else
                 {
@@ -271,19 +271,19 @@ namespace FendaVia.Em2s.TimeSeries
                     // the comparisons below never see null.
                     if (min == null)
                     {
-                        min = test;
-                        max = test;
+                        min = sample;
+                        max = sample;
                     }
                     else
                     {
-                        if (test.Value > max.Value)
+                        if (sample.Value > max.Value)
                         {
-                            max = test;
+                            max = sample;
                         }
 
-                        if (test.Value < min.Value)
+                        if (sample.Value < min.Value)
                         {
-                            min = test;
+                            min = sample;
                         }
                     }
                 }

@@ -16,7 +16,7 @@ namespace FendaVia.Em2s.Runtime
         /// <summary>
         /// The recommended message to use instead.
         /// </summary>
-        public const string UseDataSourcesFeatureOptionsInsteadObsoleteMessage = $"This method is now accessible through the {"RuntimeInitializationContext.Features.DataSources()"} options.";
+        public const string UseDataSourcesFeatureOptionsInsteadObsoleteMessage = "This method is now accessible through the RuntimeInitializationContext.Features.DataSources() options.";
 
         /// <summary>
         /// Adds the <typeparamref name="TDataSource"/> data source to the service collection.

@@ -14,7 +14,7 @@ namespace FendaVia.Em2s.Runtime
         /// <summary>
         /// The recommended message to use instead.
         /// </summary>
-        public const string UseDatavaseFeatureOptionsInsteadObsoleteMessage = $"This method is now accessible through the {"RuntimeInitializationContext.Features.Infrastructure(options => options.ConfigureDatabase())" + " options."}";
+        public const string UseDatavaseFeatureOptionsInsteadObsoleteMessage = "This method is now accessible through the RuntimeInitializationContext.Features.Infrastructure(options => options.ConfigureDatabase()) options.";
 
         /// <summary>
         /// Registers the specified database migration options.

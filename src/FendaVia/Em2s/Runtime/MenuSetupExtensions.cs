@@ -14,7 +14,7 @@ namespace FendaVia.Em2s.Runtime
         /// <summary>
         /// The recommended message to use instead.
         /// </summary>
-        public const string UseMenusFeatureOptionsInsteadObsoleteMessage = $"This method is now accessible through the {"RuntimeInitializationContext.Features.Shell(options => options.Menus())" + " options."}";
+        public const string UseMenusFeatureOptionsInsteadObsoleteMessage = "This method is now accessible through the RuntimeInitializationContext.Features.Shell(options => options.Menus()) options.";
 
         /// <summary>
         /// Registers a menu provider to the container.

@@ -27,7 +27,7 @@ namespace Lordetro.Em2s.Application.Reporting
             path = path.Replace(" > ", "\\");
 
             return new ReportTimeSeriesDescription(
-                Name: (string?)dataSourceNodeView.Name,
+                Name: dataSourceNodeView.Name,
                 Description: node?.Entity.Description,
                 Mnemonic: node?.Entity.Mnemonic,
                 UnitSymbol: displayUnitSymbol,

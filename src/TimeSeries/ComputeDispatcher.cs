@@ -88,7 +88,7 @@ namespace Lordetro.Em2s.Application.TimeSeries
                 {
                     // An outputForecastTime equal to DateTimeHelper.UtcMaxValueInSeconds makes the
                     // item count as observed, not forecast.
-                    computeItems.Add(new ComputeItem(startTime, endTime, (TimeSeriesBase)(object)item, outputForecastTime));
+                    computeItems.Add(new ComputeItem(startTime, endTime, (TimeSeriesBase)item, outputForecastTime));
                 }
             }
         }
@@ -102,7 +102,7 @@ namespace Lordetro.Em2s.Application.TimeSeries
             {
                 foreach (ITimeSeriesBase item in timeSeries)
                 {
-                    computeItems.Add(new ComputeItem(startTime, endTime, (TimeSeriesBase)(object)item));
+                    computeItems.Add(new ComputeItem(startTime, endTime, (TimeSeriesBase)item));
                 }
             }
         }
@@ -203,7 +203,7 @@ namespace Lordetro.Em2s.Application.TimeSeries
                 item3.TimeSeries.ForEach(delegate (TimeSeriesBase x)
                 {
                     options.TimeSeries.Add(new InputTimeSeriesComputeInterval(x, item3.StartDate, item3.EndDate));
-                    logger.LogTrace("Added forecast time series to the computation list: {TimeSeriesName} ({TimeSeriesId}) from {StartDate} to {EndDate} with OutputForecastTime={OutputForecastTime}", ((EntityBase)x).GetFullName(), ((EntityBase)x).Id, item3.StartDate, item3.EndDate, item3.OutputForecastTime);
+                    logger.LogTrace("Added forecast time series to the computation list: {TimeSeriesName} ({TimeSeriesId}) from {StartDate} to {EndDate} with OutputForecastTime={OutputForecastTime}", x.GetFullName(), x.Id, item3.StartDate, item3.EndDate, item3.OutputForecastTime);
                 });
                 list.Add(options);
             }
@@ -234,7 +234,7 @@ namespace Lordetro.Em2s.Application.TimeSeries
                 foreach (var item4 in enumerable)
                 {
                     inputTimeSeriesComputeOptions.TimeSeries.Add(new InputTimeSeriesComputeInterval(item4.TimeSeries, item4.StartDate, item4.EndDate));
-                    logger.LogTrace("Added observed time series to the computation list: {TimeSeriesName} ({TimeSeriesId}) from {StartDate} to {EndDate}", ((EntityBase)item4.TimeSeries).GetFullName(), ((EntityBase)item4.TimeSeries).Id, item4.StartDate, item4.EndDate);
+                    logger.LogTrace("Added observed time series to the computation list: {TimeSeriesName} ({TimeSeriesId}) from {StartDate} to {EndDate}", item4.TimeSeries.GetFullName(), item4.TimeSeries.Id, item4.StartDate, item4.EndDate);
                 }
             }
             return list;

@@ -43,7 +43,7 @@ namespace Lordetro.Em2s.Application.TimeSeries
             ValidationHelper.IsNotNull(acquisitionResults, "acquisitionResults");
             foreach (DataConnectorAcquiredTimeSeries aqt in acquisitionResults.AcquiredTimeSeries)
             {
-                AppendObservedCompute(computeDispatcher, aqt.FirstDataSampleTime, aqt.LastDataSampleTime, (ITimeSeriesBase)aqt.Instance);
+                AppendObservedCompute(computeDispatcher, aqt.FirstDataSampleTime, aqt.LastDataSampleTime, aqt.Instance);
             }
         }
 

@@ -11,22 +11,22 @@ public abstract class ScalarDataSourceDataEditHandler<TScalarDataSource> : IScal
     public Task<DoubleDataSamplesRange> GetDataAsync(ScalarDataSource dataSource, IDataSourceContext context,  DataSourceIntervalQuery query, CancellationToken cancellationToken = default)
     {
         // The cast throws InvalidCastException if the handler gets a data source of another type.
-        return GetDataAsync((TScalarDataSource)(object)dataSource, context, query, cancellationToken);
+        return GetDataAsync((TScalarDataSource)dataSource, context, query, cancellationToken);
     }
 
     public Task<TimeSeriesBase<double>?> GetTimeSeriesAsync(ScalarDataSource dataSource, CancellationToken cancellationToken = default)
     {
-        return GetTimeSeriesAsync((TScalarDataSource)(object)dataSource, cancellationToken);
+        return GetTimeSeriesAsync((TScalarDataSource)dataSource, cancellationToken);
     }
 
     public Task<bool> IsEditableAsync(ScalarDataSource dataSource, CancellationToken cancellationToken = default)
     {
-        return IsEditableAsync((TScalarDataSource)(object)dataSource, cancellationToken);
+        return IsEditableAsync((TScalarDataSource)dataSource, cancellationToken);
     }
 
     public Task<TimeSeriesDataContainer?> GetTimeSeriesDataContainer(ScalarDataSource dataSource, CancellationToken cancellationToken = default)
     {
-        return GetTimeSeriesDataContainer((TScalarDataSource)(object)dataSource, cancellationToken);
+        return GetTimeSeriesDataContainer((TScalarDataSource)dataSource, cancellationToken);
     }
 
     protected abstract Task<DoubleDataSamplesRange> GetDataAsync(TScalarDataSource dataSource, IDataSourceContext context, DataSourceIntervalQuery query, CancellationToken cancellationToken = default);

@@ -153,14 +153,14 @@ internal static class ScalarMathMethods
             endTime.IsGreaterThan(startTime);
             var variableValues = dataSamples.Where(d => d.IsNotMissing()).ToList<DataSample<double>>();
             if (variableValues.Count == 0)
-                return (double?)null;
+                return null;
             {
-                DataSample<double> dataSample = (DataSample<double>)null;
+                DataSample<double> dataSample = null;
                 // The value held at startTime comes from the latest sample at or before it.
                 // Without one the integral is undefined and null is returned.
                 dataSample = variableValues.LastOrDefault(d => d.Time <= startTime);
                 if (dataSample == null)
-                    return (double?)null;
+                    return null;
                 double num = 0.0;
                 // Each sample's value is held from its time, or from startTime, until the next
                 // sample. Example: value 2 at 0 s and value 4 at 10 s over 0..30 s gives 2*10 +
@@ -200,7 +200,7 @@ internal static class ScalarMathMethods
             endTime.IsGreaterThan(startTime);
             var variableValues = dataSamples.Where(d => d.IsNotMissing()).ToList();
             if (variableValues.Count == 0)
-                return (double?)null;
+                return null;
             // With no continuity window no sample covers any time. The result is zero when forced,
             // and null otherwise.
             if (continuityThreshold == TimeSpan.Zero)
@@ -208,7 +208,7 @@ internal static class ScalarMathMethods
                 if (forceCompute)
                     return new double?(0.0);
                 else
-                    return (double?)null;
+                    return null;
             }
             // Samples up to one threshold outside the range can still spread their value into it.
             var extendedVariableValues = variableValues.Where(e => e.Time >= startTime.Add(-continuityThreshold) && e.Time <= endTime.Add(continuityThreshold)).ToArray();
@@ -224,7 +224,7 @@ internal static class ScalarMathMethods
                 // Without forceCompute, any uncovered gap inside [startTime, endTime] makes the
                 // result null.
                 if (!forceCompute && ((previous == null && continuityStart > startTime) || (next == null && continuityEnd < endTime)))
-                    return (double?)null;
+                    return null;
 
                 // The left half-window [time - threshold, time] is counted only when no earlier
                 // sample's right half reaches this sample, which always holds when there is no

@@ -48,7 +48,7 @@ namespace Lordetro.Em2s.Application.TimeSeries
         }
 
         public ScalarTimeSeriesDataSource(ScalarTimeSeries timeSeries)
-            : this(((EntityBase)timeSeries).Id)
+            : this(timeSeries.Id)
         {
         }
 

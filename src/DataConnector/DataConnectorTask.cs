@@ -71,10 +71,10 @@ public static class DataConnectorTaskExtensions
 
         context.Features.Configurator(options => options.RegisterAttachedProperty<TDataConnector, DataConnectorStartupSettings>());
 
-        var configurator = context.GetAcquisitionOptionsFromSettings();
+        var acquisitionOptions = context.GetAcquisitionOptionsFromSettings();
         // With DisableDefaultConnectorTasksScheduling set, only the types are registered and no
         // acquisition tasks are scheduled.
-        if (!configurator.DisableDefaultConnectorTasksScheduling)
+        if (!acquisitionOptions.DisableDefaultConnectorTasksScheduling)
         {
             // This routes through the same feature-options path as the non-obsolete API.
             context.Features.DataConnectors(s => s.RegisterDataConnectorTask(taskFactory));

@@ -129,18 +129,18 @@ namespace Lordetro.Em2s.Application.TimeSeries
         /// </summary>
         public ComputeResults[] Flush()
         {
-            List<InputTimeSeriesComputeOptions> list = new List<InputTimeSeriesComputeOptions>();
-            List<ComputeResults> list2 = new List<ComputeResults>();
+            List<InputTimeSeriesComputeOptions> computeOptions = new List<InputTimeSeriesComputeOptions>();
+            List<ComputeResults> results = new List<ComputeResults>();
             lock (computeItems)
             {
-                list.AddRange(GetTimeSeriesDispatcherForecastComputes());
-                list.AddRange(GetTimeSeriesDispatcherObservedComputes());
+                computeOptions.AddRange(GetTimeSeriesDispatcherForecastComputes());
+                computeOptions.AddRange(GetTimeSeriesDispatcherObservedComputes());
                 computeItems.Clear();
             }
             try
             {
                 Interlocked.Increment(ref computingCount);
-                foreach (InputTimeSeriesComputeOptions item in list)
+                foreach (InputTimeSeriesComputeOptions item in computeOptions)
                 {
                     item.MaxDegreeOfParallelism = maxDegreeOfParallelism;
                     item.DeletePreviousDataSamples = DeleteExistingDataSamples;
@@ -150,7 +150,7 @@ namespace Lordetro.Em2s.Application.TimeSeries
                     // checks keep logging from throwing.
                     ComputeResults computeResults = manager.Compute(item);
                     logger.LogInformation("Computation success = {ComputationSuccess}. Computation on {TimeSeriesToComputeCount} time series done in {Duration} ms", computeResults?.IsSucceeded, item.TimeSeries.Count, stopwatch.ElapsedMilliseconds);
-                    list2.Add(computeResults);
+                    results.Add(computeResults);
                     if (computeResults?.FaultedTimeSeries.Count > 0)
                     {
                         logger.LogError("{NbComputeFaultedTimeSeries} time series failed to be computed", computeResults.FaultedTimeSeries.Count);
@@ -160,7 +160,7 @@ namespace Lordetro.Em2s.Application.TimeSeries
                         });
                     }
                 }
-                return list2.ToArray();
+                return results.ToArray();
             }
             finally
             {
@@ -177,8 +177,8 @@ namespace Lordetro.Em2s.Application.TimeSeries
         /// </summary>
         private List<InputTimeSeriesComputeOptions> GetTimeSeriesDispatcherForecastComputes()
         {
-            List<InputTimeSeriesComputeOptions> list = new List<InputTimeSeriesComputeOptions>();
-            foreach (var item3 in from i in computeItems
+            List<InputTimeSeriesComputeOptions> computeOptions = new List<InputTimeSeriesComputeOptions>();
+            foreach (var forecastGroup in from i in computeItems
                                   where i.IsForecast
                                   group i by new
                                   {
@@ -197,17 +197,17 @@ namespace Lordetro.Em2s.Application.TimeSeries
             {
                 InputTimeSeriesComputeOptions options = new InputTimeSeriesComputeOptions
                 {
-                    Forecast = new FendaVia.Em2s.TimeSeries.ForecastData.Forecast(item3.OutputForecastTime),
+                    Forecast = new FendaVia.Em2s.TimeSeries.ForecastData.Forecast(forecastGroup.OutputForecastTime),
                     TimeSeriesDataContainer = timeSeriesDataContainer
                 };
-                item3.TimeSeries.ForEach(delegate (TimeSeriesBase x)
+                forecastGroup.TimeSeries.ForEach(delegate (TimeSeriesBase x)
                 {
-                    options.TimeSeries.Add(new InputTimeSeriesComputeInterval(x, item3.StartDate, item3.EndDate));
-                    logger.LogTrace("Added forecast time series to the computation list: {TimeSeriesName} ({TimeSeriesId}) from {StartDate} to {EndDate} with OutputForecastTime={OutputForecastTime}", x.GetFullName(), x.Id, item3.StartDate, item3.EndDate, item3.OutputForecastTime);
+                    options.TimeSeries.Add(new InputTimeSeriesComputeInterval(x, forecastGroup.StartDate, forecastGroup.EndDate));
+                    logger.LogTrace("Added forecast time series to the computation list: {TimeSeriesName} ({TimeSeriesId}) from {StartDate} to {EndDate} with OutputForecastTime={OutputForecastTime}", x.GetFullName(), x.Id, forecastGroup.StartDate, forecastGroup.EndDate, forecastGroup.OutputForecastTime);
                 });
-                list.Add(options);
+                computeOptions.Add(options);
             }
-            return list;
+            return computeOptions;
         }
 
         /// <summary>
@@ -217,11 +217,11 @@ namespace Lordetro.Em2s.Application.TimeSeries
         /// </summary>
         private List<InputTimeSeriesComputeOptions> GetTimeSeriesDispatcherObservedComputes()
         {
-            List<InputTimeSeriesComputeOptions> list = new List<InputTimeSeriesComputeOptions>();
-            List<ComputeItem> list2 = computeItems.Where((ComputeItem i) => !i.IsForecast).ToList();
-            if (list2.Count > 0)
+            List<InputTimeSeriesComputeOptions> computeOptions = new List<InputTimeSeriesComputeOptions>();
+            List<ComputeItem> observedItems = computeItems.Where((ComputeItem i) => !i.IsForecast).ToList();
+            if (observedItems.Count > 0)
             {
-                IEnumerable<(DateTime StartDate, DateTime EndDate, TimeSeriesBase TimeSeries)> enumerable = from i in computeItems
+                IEnumerable<(DateTime StartDate, DateTime EndDate, TimeSeriesBase TimeSeries)> observedIntervals = from i in computeItems
                                                                                                            where !i.IsForecast
                                                                                                            group i by i.TimeSeries into g
                                                                                                            select (StartDate: g.Min((ComputeItem x) => x.StartTime), EndDate: g.Max((ComputeItem x) => x.EndTime), TimeSeries: g.Key);
@@ -230,14 +230,14 @@ namespace Lordetro.Em2s.Application.TimeSeries
                     ComputeLastIncompletePeriods = false,
                     TimeSeriesDataContainer = timeSeriesDataContainer
                 };
-                list.Add(inputTimeSeriesComputeOptions);
-                foreach (var item4 in enumerable)
+                computeOptions.Add(inputTimeSeriesComputeOptions);
+                foreach (var interval in observedIntervals)
                 {
-                    inputTimeSeriesComputeOptions.TimeSeries.Add(new InputTimeSeriesComputeInterval(item4.TimeSeries, item4.StartDate, item4.EndDate));
-                    logger.LogTrace("Added observed time series to the computation list: {TimeSeriesName} ({TimeSeriesId}) from {StartDate} to {EndDate}", item4.TimeSeries.GetFullName(), item4.TimeSeries.Id, item4.StartDate, item4.EndDate);
+                    inputTimeSeriesComputeOptions.TimeSeries.Add(new InputTimeSeriesComputeInterval(interval.TimeSeries, interval.StartDate, interval.EndDate));
+                    logger.LogTrace("Added observed time series to the computation list: {TimeSeriesName} ({TimeSeriesId}) from {StartDate} to {EndDate}", interval.TimeSeries.GetFullName(), interval.TimeSeries.Id, interval.StartDate, interval.EndDate);
                 }
             }
-            return list;
+            return computeOptions;
         }
 
         private class ComputeItem

@@ -72,22 +72,22 @@ namespace Lordetro.Em2s.Application.TimeSeries
             {
                 return;
             }
-            DateTime dateTime = dataSamples.Min((DataSample<TValue> d) => d.Time);
-            DateTime dateTime2 = dataSamples.Max((DataSample<TValue> d) => d.Time);
-            if (dateTime <= outputForecastTime)
+            DateTime firstTime = dataSamples.Min((DataSample<TValue> d) => d.Time);
+            DateTime lastTime = dataSamples.Max((DataSample<TValue> d) => d.Time);
+            if (firstTime <= outputForecastTime)
             {
-                if (dateTime2 > outputForecastTime)
+                if (lastTime > outputForecastTime)
                 {
-                    computeDispatcher.AppendObservedCompute(dateTime, outputForecastTime, timeSeries);
+                    computeDispatcher.AppendObservedCompute(firstTime, outputForecastTime, timeSeries);
                 }
                 else
                 {
-                    computeDispatcher.AppendObservedCompute(dateTime, dateTime2, timeSeries);
+                    computeDispatcher.AppendObservedCompute(firstTime, lastTime, timeSeries);
                 }
             }
-            if (dateTime2 > outputForecastTime)
+            if (lastTime > outputForecastTime)
             {
-                computeDispatcher.AppendForecastCompute(outputForecastTime, dateTime2, outputForecastTime, timeSeries);
+                computeDispatcher.AppendForecastCompute(outputForecastTime, lastTime, outputForecastTime, timeSeries);
             }
         }
     }

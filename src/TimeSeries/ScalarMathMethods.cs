@@ -25,12 +25,12 @@ internal static class ScalarMathMethods
             List<DataSample<double>> dataSampleList = new List<DataSample<double>>();
             // Both branches assume the input is sorted by time. The forward-only index scan below
             // depends on it.
-            List<DataSample<double>> list = data.Where(d => !d.IsMissing).ToList();
+            List<DataSample<double>> presentSamples = data.Where(d => !d.IsMissing).ToList();
             if (aggregationFunction == AggregationFunction.IncrementalSum)
             {
                 // IncrementalSum ignores aggregationPeriod. It keeps only valid samples within
                 // [startDate, endDate], with both ends included.
-                List<DataSample<double>> validSample = list.Where(d => d.IsValid && d.Time >= startDate && d.Time <= endDate).ToList();
+                List<DataSample<double>> validSample = presentSamples.Where(d => d.IsValid && d.Time >= startDate && d.Time <= endDate).ToList();
                 if (validSample.Count > 0 && (validSample.First().Time != startDate || validSample.First().Value.Equals(0.0)))
                 {
                     // Anchors the running total at zero on startDate unless the first sample
@@ -38,21 +38,21 @@ internal static class ScalarMathMethods
                     dataSampleList.Add(DataSample.Create(startDate, 0.0));
                 }
 
-                double num = 0.0;
+                double total = 0.0;
                 foreach (DataSample<double> dataSample in validSample)
                 {
                     // Zero values add nothing to the total, so they produce no point.
                     if (!dataSample.Value.Equals(0.0))
                     {
-                        num += dataSample.Value;
-                        dataSampleList.Add(DataSample.Create(dataSample.Time, num));
+                        total += dataSample.Value;
+                        dataSampleList.Add(DataSample.Create(dataSample.Time, total));
                     }
                 }
                 // If the last samples were zeros, this closes the curve at the last sample time
                 // with the final total.
                 if (dataSampleList.Count > 0 && validSample.Count > 0 && dataSampleList.Last().Time != validSample.Last().Time)
                 {
-                    dataSampleList.Add(DataSample.Create(validSample.Last().Time, num));
+                    dataSampleList.Add(DataSample.Create(validSample.Last().Time, total));
                 }
             }
             else
@@ -70,19 +70,19 @@ internal static class ScalarMathMethods
                 while (startPeriod < endDate)
                 {
                     endPeriod = startPeriod + aggregationPeriod;
-                    double? nullable1;
-                    nullable1 = new double?();
+                    double? aggregatedValue;
+                    aggregatedValue = new double?();
                     // Skips samples before the period. The index only moves forward, so each
                     // sample is visited once across all periods.
-                    while (startIndex < list.Count && list[startIndex].Time < startPeriod)
+                    while (startIndex < presentSamples.Count && presentSamples[startIndex].Time < startPeriod)
                     {
                         ++startIndex;
                     }
 
-                    List<DataSample<double>> list1 = new List<DataSample<double>>();
-                    while (startIndex < list.Count && list[startIndex].Time < endPeriod)
+                    List<DataSample<double>> periodSamples = new List<DataSample<double>>();
+                    while (startIndex < presentSamples.Count && presentSamples[startIndex].Time < endPeriod)
                     {
-                        list1.Add(list[startIndex]);
+                        periodSamples.Add(presentSamples[startIndex]);
                         ++startIndex;
                     }
 
@@ -91,18 +91,18 @@ internal static class ScalarMathMethods
                     // into the period. They run only when some sample lies at or before the period
                     // start. Otherwise they reach the empty case below, and the period is emitted
                     // as missing.
-                    if (list.Any(e => e.Time <= startPeriod) && (aggregationFunction == AggregationFunction.WeightedMean || aggregationFunction == AggregationFunction.Integral))
+                    if (presentSamples.Any(e => e.Time <= startPeriod) && (aggregationFunction == AggregationFunction.WeightedMean || aggregationFunction == AggregationFunction.Integral))
                     {
                         if (aggregationFunction == AggregationFunction.WeightedMean)
                         {
-                            nullable1 = WeightedMean(startPeriod, endPeriod, list);
+                            aggregatedValue = WeightedMean(startPeriod, endPeriod, presentSamples);
                         }
                         else if (aggregationFunction == AggregationFunction.Integral)
                         {
-                            nullable1 = Integral(startPeriod, endPeriod, list);
+                            aggregatedValue = Integral(startPeriod, endPeriod, presentSamples);
                         }
                     }
-                    else if (list1.Count > 0)
+                    else if (periodSamples.Count > 0)
                     {
                         switch (aggregationFunction)
                         {
@@ -110,28 +110,28 @@ internal static class ScalarMathMethods
                             case AggregationFunction.Integral:
                                 break;
                             case AggregationFunction.Sum:
-                                nullable1 = list1.Sum(d => d.Value);
+                                aggregatedValue = periodSamples.Sum(d => d.Value);
                                 break;
                             case AggregationFunction.Avg:
-                                nullable1 = list1.Average(d => d.Value);
+                                aggregatedValue = periodSamples.Average(d => d.Value);
                                 break;
                             case AggregationFunction.Min:
-                                nullable1 = list1.Min(d => d.Value);
+                                aggregatedValue = periodSamples.Min(d => d.Value);
                                 break;
                             case AggregationFunction.Max:
-                                nullable1 = list1.Max(d => d.Value);
+                                aggregatedValue = periodSamples.Max(d => d.Value);
                                 break;
                             default:
                                 throw new NotSupportedException();
                         }
                     }
 
-                    if (nullable1.HasValue)
+                    if (aggregatedValue.HasValue)
                     {
                         // Validity is judged only on samples inside the period. An earlier held
                         // value that feeds a WeightedMean or Integral does not affect it.
-                        bool invalidDataSample = list1.Any(e => e.IsInvalid());
-                        dataSampleList.Add(DataSample.Create(startPeriod, nullable1.Value).WithValidity(!invalidDataSample));
+                        bool invalidDataSample = periodSamples.Any(e => e.IsInvalid());
+                        dataSampleList.Add(DataSample.Create(startPeriod, aggregatedValue.Value).WithValidity(!invalidDataSample));
                     }
                     else
                     {
@@ -155,35 +155,35 @@ internal static class ScalarMathMethods
             if (variableValues.Count == 0)
                 return null;
             {
-                DataSample<double> dataSample = null;
+                DataSample<double> heldSample = null;
                 // The value held at startTime comes from the latest sample at or before it.
                 // Without one the integral is undefined and null is returned.
-                dataSample = variableValues.LastOrDefault(d => d.Time <= startTime);
-                if (dataSample == null)
+                heldSample = variableValues.LastOrDefault(d => d.Time <= startTime);
+                if (heldSample == null)
                     return null;
-                double num = 0.0;
+                double integral = 0.0;
                 // Each sample's value is held from its time, or from startTime, until the next
                 // sample. Example: value 2 at 0 s and value 4 at 10 s over 0..30 s gives 2*10 +
                 // 4*20 = 100.
-                foreach (DataSample<double> dataSample1 in variableValues.Where(d => d.Time >= startTime && d.Time < endTime))
+                foreach (DataSample<double> sample in variableValues.Where(d => d.Time >= startTime && d.Time < endTime))
                 {
-                    DateTime dateTime = dataSample.Time;
-                    if (dateTime < startTime)
-                        dateTime = startTime;
-                    TimeSpan timeSpan = dataSample1.Time - dateTime;
-                    num += timeSpan.TotalSeconds * dataSample.Value;
-                    dataSample = dataSample1;
+                    DateTime heldFrom = heldSample.Time;
+                    if (heldFrom < startTime)
+                        heldFrom = startTime;
+                    TimeSpan heldDuration = sample.Time - heldFrom;
+                    integral += heldDuration.TotalSeconds * heldSample.Value;
+                    heldSample = sample;
                 }
-                TimeSpan timeSpan1 = endTime - startTime;
-                if (dataSample.Time < endTime)
+                TimeSpan periodDuration = endTime - startTime;
+                if (heldSample.Time < endTime)
                 {
-                    TimeSpan timeSpan2 = endTime - dataSample.Time;
+                    TimeSpan lastHeldDuration = endTime - heldSample.Time;
                     // The last held value covers at most the whole period length.
-                    if (timeSpan2 > timeSpan1)
-                        timeSpan2 = timeSpan1;
-                    num += timeSpan2.TotalSeconds * dataSample.Value;
+                    if (lastHeldDuration > periodDuration)
+                        lastHeldDuration = periodDuration;
+                    integral += lastHeldDuration.TotalSeconds * heldSample.Value;
                 }
-                return num;
+                return integral;
             }
         }
 
@@ -292,8 +292,8 @@ internal static class ScalarMathMethods
             double? integral = Integral(startTime, endTime, dataSamples);
             if (integral.HasValue)
             {
-                TimeSpan timeSpan = endTime - startTime;
-                return new double?(integral.Value / timeSpan.TotalSeconds);
+                TimeSpan periodDuration = endTime - startTime;
+                return new double?(integral.Value / periodDuration.TotalSeconds);
             }
             return new double?();
         }

@@ -84,7 +84,7 @@ namespace Lordetro.Em2s.Application.TimeSeries
             var stopwatch = Stopwatch.StartNew();
             var logger = context.GetRequiredService<ILogger<ScalarTimeSeriesDataSource>>();
             var hierarchyService = context.GetRequiredService<IHierarchyService>();
-            var useScalarDataSourceConversionService = context.GetRequiredService<IFormattedDataSampleConverter>();
+            var formattedDataSampleConverter = context.GetRequiredService<IFormattedDataSampleConverter>();
 
             // Get the timeSeries for the datasource
             ScalarTimeSeries timeSeries = GetTimeSeries(context);
@@ -127,7 +127,7 @@ namespace Lordetro.Em2s.Application.TimeSeries
             }
 
             // convert DataSamples<double> to FormattedDataSample[]
-            IEnumerable<FormattedDataSample<double>> result = dataSamples.Select(sample => useScalarDataSourceConversionService.GetFormattedDataSample(timeSeries, sample));
+            IEnumerable<FormattedDataSample<double>> result = dataSamples.Select(sample => formattedDataSampleConverter.GetFormattedDataSample(timeSeries, sample));
 
             // Comments use the caller's range as given, without shift or alignment.
             var dataSamplesComments = await GetDataSamplesCommentsAsync(timeSeries ,context, query.StartTime, query.EndTime, cancellationToken);
@@ -143,7 +143,7 @@ namespace Lordetro.Em2s.Application.TimeSeries
         {
             var hierarchyService = context.GetRequiredService<IHierarchyService>();
             var logger = context.GetRequiredService<ILogger<ScalarTimeSeriesDataSource>>();
-                        var useScalarDataSourceConversionService = context.GetRequiredService<IFormattedDataSampleConverter>();
+                        var formattedDataSampleConverter = context.GetRequiredService<IFormattedDataSampleConverter>();
 
             // Get the timeSeries for the datasource
             ScalarTimeSeries timeSeries = GetTimeSeries(context);
@@ -155,7 +155,7 @@ namespace Lordetro.Em2s.Application.TimeSeries
             DataSample<double> dataSample = await timeSeries.GetDataSampleAsync(timeSeriesQuery, cancellationToken);
 
             // convert DataSample<double> to FormattedDataSample<double>
-            FormattedDataSample<double> result = useScalarDataSourceConversionService.GetFormattedDataSample(timeSeries, dataSample);
+            FormattedDataSample<double> result = formattedDataSampleConverter.GetFormattedDataSample(timeSeries, dataSample);
 
             var dataSamplesComments = await GetDataSamplesCommentsAsync(timeSeries ,context, query.Time, query.Time, cancellationToken);
             return new DoubleDataSampleInstant(GetTimeSeriesInfo(context, timeSeries, hierarchyService, logger), result, dataSamplesComments!);

@@ -127,8 +127,7 @@ public abstract class BaseDataConnectorTask<T> : ITaskWorkflow
 
         var groupOperationOptions = new AcquisitionTaskGroupExecutionOptions(command, TimeSpan.FromDays(7));
 
-        var groupContext = new AcquisitionTaskGroupExecutionContext(context, groupOperationOptions, logger, true);
-        return groupContext;
+        return new AcquisitionTaskGroupExecutionContext(context, groupOperationOptions, logger, true);
     }
 
     /// <summary>

@@ -162,8 +162,7 @@ public static class Em2sFeaturesExtensions
                 {
                     // A new task is built on each workflow creation. The foreach variable is
                     // per-iteration, so each closure captures its own connector.
-                    ITaskWorkflow task = taskFactory.Invoke(connector);
-                    return task;
+                    return taskFactory.Invoke(connector);
                 }, scheduling);
         }
     }

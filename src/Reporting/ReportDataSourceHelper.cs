@@ -68,12 +68,10 @@ namespace Lordetro.Em2s.Application.Reporting
             // The title is the localizable display name of the parent's runtime type, not of the
             // child.
             var title = EntityReflectionHelpers.GetLocalizableDisplayName(parent.GetType());
-            var result = new ReportTimeSeriesParentDescription(parent.Name, 
+            return new ReportTimeSeriesParentDescription(parent.Name, 
                 title, 
                 parent.Description, 
                 parent.Mnemonic);
-
-            return result;
         }
     }
 }

@@ -41,7 +41,6 @@ public class DataSourceInHierarchyContext : IDataSourceInHierarchyContext
     /// </summary>
     public HierarchyNodeView GetDataSourceHierarchyNodeView(DataSource dataSource)
     {
-        var dataSourceHierarchyNodeView = dataSource.IsLinkedToHierarchy ? CurrentHierarchyNodeView : RootHierarchyNodeView;
-        return dataSourceHierarchyNodeView;
+        return dataSource.IsLinkedToHierarchy ? CurrentHierarchyNodeView : RootHierarchyNodeView;
     }
 }

@@ -21,8 +21,7 @@ public class DoubleDataSamplesRange
         TimeSeriesInformation = timeSeriesInformation;
         // A null sequence gives an empty array, so Data is never null and callers can index or
         // count without checking.
-        var constructedCollection = dataSamples?.ToArray();
-        Data = constructedCollection ?? Array.Empty<FormattedDataSample<double>>();
+        Data = dataSamples?.ToArray() ?? Array.Empty<FormattedDataSample<double>>();
         Comments = comments;
     }
 

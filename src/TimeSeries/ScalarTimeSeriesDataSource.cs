@@ -212,8 +212,7 @@ namespace Lordetro.Em2s.Application.TimeSeries
         internal TimeSeriesDataSampleInstantQuery ConvertToQuery(IDataSourceContext context, DataSourceInstantQuery query)
         {
             DataSamplesType dataType = query.DataSamplesType ?? this.DataSamplesType;
-            var timeSeriesQuery = new TimeSeriesDataSampleInstantQuery(query.Time.ToUniversalTime()) { DataType = dataType, Status = Status, IsSnapshotQuery = context.IsSnapshotTime, IsIgnored = query.IsIgnored };
-            return timeSeriesQuery;
+            return new TimeSeriesDataSampleInstantQuery(query.Time.ToUniversalTime()) { DataType = dataType, Status = Status, IsSnapshotQuery = context.IsSnapshotTime, IsIgnored = query.IsIgnored };
         }
 
         private List<DataSample<double>> ProcessDataSamples(DataSourceIntervalQuery query, List<DataSample<double>> dataSamples, Stopwatch stopwatch, TimeSeriesDataSamplesIntervalQuery timeSeriesQuery, ILogger<ScalarTimeSeriesDataSource> logger, ScalarTimeSeries timeSeries)

@@ -295,8 +295,7 @@ namespace Lordetro.Em2s.Application.TimeSeries
 
             // Missing samples are dropped and each kept sample is tied to the forecast that
             // produced it.
-            var dataSamples = forecastResult.ConvertToForecastDataSample();
-            return dataSamples;
+            return forecastResult.ConvertToForecastDataSample();
         }
 
         private static DataSampleWithForecast<TValue>[] ConvertToForecastDataSample<TValue>(this ForecastDataSamples<TValue> forecastResult)

@@ -54,9 +54,9 @@ public static class Em2sFeaturesExtensions
     public static DashboardFeatureOptions RegisterDashboardTemplateResolver<TIDashboardResolver, TDashboardResolverImplementation>(this DashboardFeatureOptions options,
         string? resolverKey = null)
     {
-        var implementationInstance = options.Context.Services.FirstOrDefault(a => a.ImplementationInstance is DashboardTemplateResolversRegistration)
+        var serviceDescriptor = options.Context.Services.FirstOrDefault(a => a.ImplementationInstance is DashboardTemplateResolversRegistration)
                                      ?? throw new InvalidOperationException("The Dashboard template resolvers registration service was not set up.");
-        var registration = (implementationInstance.ImplementationInstance as DashboardTemplateResolversRegistration);
+        var registration = (serviceDescriptor.ImplementationInstance as DashboardTemplateResolversRegistration);
         var actualResolverOptions =
             new DashboardTemplateResolversRegistrationOptions(typeof(TIDashboardResolver),
                 typeof(TDashboardResolverImplementation), resolverKey);

@@ -64,7 +64,7 @@ public class RowLayoutPageTemplate : PageTemplateBase
 
     public override DashboardPage Build(PageGenerationContext context)
     {
-        List<Widget> widgetGroups = new List<Widget>();
+        List<Widget> widgets = new List<Widget>();
 
         #region Row
 
@@ -98,8 +98,8 @@ public class RowLayoutPageTemplate : PageTemplateBase
                     context.ServiceProvider.ResolveDashboardTemplateResolver<IWidgetResolver>(template.ResolverKey);
                 // Each resolved context is paired with the template it came from so the right
                 // template builds each context after enrichment.
-                var ads = widgetResolver.Resolve(template, dashboardGenerationWidgetGroupContext).Select(context => (context, template));
-                widgetsSequence.AddRange(ads);
+                var widgetContexts = widgetResolver.Resolve(template, dashboardGenerationWidgetGroupContext).Select(context => (context, template));
+                widgetsSequence.AddRange(widgetContexts);
             }
 
             #endregion
@@ -115,7 +115,7 @@ public class RowLayoutPageTemplate : PageTemplateBase
                      enrichedContexts.GroupBy(t => t.WidgetGenerationContext.RowIndex).OrderBy(t => t.Key))
             {
                 List<Widget> widgetsOnWidgetGroup = GetWidgetsOnGroup(group.ToList());
-                widgetGroups.AddRange(widgetsOnWidgetGroup);
+                widgets.AddRange(widgetsOnWidgetGroup);
                 rowIndex += widgetGroup.WidgetSize;
             }
         }
@@ -123,6 +123,6 @@ public class RowLayoutPageTemplate : PageTemplateBase
         #endregion
 
         // All rows from all groups are flattened into one widget list on the page.
-        return new DashboardPage { Name = context.Entity.Name, Id = context.Entity.Id, ColumnCount = ColumnCount, Widgets = widgetGroups };
+        return new DashboardPage { Name = context.Entity.Name, Id = context.Entity.Id, ColumnCount = ColumnCount, Widgets = widgets };
     }
 }

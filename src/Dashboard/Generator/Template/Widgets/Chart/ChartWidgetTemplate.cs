@@ -228,26 +228,26 @@ public class ChartWidgetTemplate : WidgetTemplateBase
 
         foreach (ChartGroupGenerationContext groupContext in groupsContexts)
         {
-            ChartGroupBuilder cg = ChartGroupBuilder.ChartGroup
+            ChartGroupBuilder chartGroupBuilder = ChartGroupBuilder.ChartGroup
                 .WithGroupHeight(ChartWidgetTemplateHelper.Convert(groupTemplate.HeightType))
                 .WithPixelGroupHeight(groupTemplate.CustomHeight)
                 .WithIsZerosAlignment(groupTemplate.IsZeroAligned)
                 .WithVerticalGridLines(ChartWidgetTemplateHelper.Convert(groupTemplate.VerticalGridLinesType))
                 .WithHorizontalGridLines(ChartWidgetTemplateHelper.Convert(groupTemplate.HorizontalGridLinesType));
 
-            if (BuildAxes(groupContext, groupTemplate, cg, dashboardTemplatedStringResolver))
+            if (BuildAxes(groupContext, groupTemplate, chartGroupBuilder, dashboardTemplatedStringResolver))
             {
                 continue;
             }
 
             // A group can lack series because data sources were unresolved and not hidden; it is
             // kept unless the group template asks to hide it.
-            if (!cg.HasAnySeries() && groupTemplate.HideIfNotConfigured)
+            if (!chartGroupBuilder.HasAnySeries() && groupTemplate.HideIfNotConfigured)
             {
                 continue;
             }
 
-            groupConfigurations.Add(cg.Build());
+            groupConfigurations.Add(chartGroupBuilder.Build());
         }
 
         return groupConfigurations.ToArray();

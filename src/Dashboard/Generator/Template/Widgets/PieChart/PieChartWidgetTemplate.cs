@@ -75,13 +75,13 @@ public class PieChartWidgetTemplate : WidgetTemplateBase
         // Each series template may expand into several contexts. seriesCount is passed so the
         // colours continue across templates. For example, if the first template adds 2 series, the
         // next starts at 2.
-        IPieChartSeriesGenerationContextResolver seriesBuilder = context.GetService<IPieChartSeriesGenerationContextResolver>();
+        IPieChartSeriesGenerationContextResolver seriesContextResolver = context.GetService<IPieChartSeriesGenerationContextResolver>();
 
         List<PieChartSeriesConfiguration> series = new List<PieChartSeriesConfiguration>();
         int seriesCount = 0;
         foreach (PieChartSeriesTemplate seriesTemplate in Series)
         {
-            ICollection<PieChartSeriesGenerationContext> serieGenerationContexts = seriesBuilder.Resolve(seriesTemplate, context, seriesCount);
+            ICollection<PieChartSeriesGenerationContext> serieGenerationContexts = seriesContextResolver.Resolve(seriesTemplate, context, seriesCount);
 
             var dataSourceResolver = context.ServiceProvider.ResolveDashboardTemplateResolver<IWidgetDataSourceResolver>(seriesTemplate.DataSource.GetType().Name);
             IDashboardTemplatedStringResolver textResolver = context.GetService<IDashboardTemplatedStringResolver>();

@@ -40,7 +40,6 @@ public class XyChartWidgetTemplate : WidgetTemplateBase
     public override WidgetBuilder CreateBuilder(WidgetGenerationContext context)
     {
         ChartPeriodType mapPeriodType = ChartWidgetTemplateHelper.Convert(PeriodType);
-        int periodDuration = PeriodDuration;
 
         // attempt resolve the context of the X Axis.
         IXyChartAxisGenerationContextResolver contextResolver = context.GetService<IXyChartAxisGenerationContextResolver>();
@@ -67,7 +66,7 @@ public class XyChartWidgetTemplate : WidgetTemplateBase
         #endregion
 
         return XyChartWidgetBuilder.XyChartWidget
-            .WithObservedHorizonSeconds(mapPeriodType, periodDuration)
+            .WithObservedHorizonSeconds(mapPeriodType, PeriodDuration)
             .WithXAxis(xAxes.FirstOrDefault())
             .WithYAxis(yAxes.ToArray());
     }

@@ -6,7 +6,7 @@ public class DashboardPage
     {
         Widgets = new List<Widget>();
         // Grid container is the default page container type.
-        ContainerTypeName = "grid-container-widget";
+        ContainerTypeName = ContainerTypes.Grid;
     }
 
     public string ContainerTypeName { get; set; }

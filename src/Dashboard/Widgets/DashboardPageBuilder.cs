@@ -13,7 +13,7 @@ public class DashboardPageBuilder
         {
             Name = string.Empty,
             Description = string.Empty,
-            ContainerTypeName = "grid-container-widget"
+            ContainerTypeName = ContainerTypes.Grid
         };
     }
 

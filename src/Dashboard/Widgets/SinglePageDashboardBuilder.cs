@@ -14,7 +14,7 @@ public class SinglePageDashboardBuilder : ISinglePageDashboardBuilder, IDashboar
         this.dashboard = new AquavizDashboard();
         this.page = new DashboardPage
         {
-            ContainerTypeName = "grid-container-widget",
+            ContainerTypeName = ContainerTypes.Grid,
         };
         // Every dashboard from this builder is marked read-only.
         this.dashboard.IsReadOnly = true;

@@ -7,7 +7,7 @@ public class RichTextWidgetBuilder : WidgetBuilder
 {
     private RichTextWidgetBuilder()
     {
-        Widget.WidgetTypeName = "HTML-WIDGET";
+        Widget.WidgetTypeName = RichTextWidgetConfiguration.WidgetTypeName;
         Widget.Configuration = new RichTextWidgetConfiguration();
         Widget.GridPosition.Cols = Widget.GridPosition.Rows = 1;
     }

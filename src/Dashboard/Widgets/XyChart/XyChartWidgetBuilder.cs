@@ -14,7 +14,7 @@ public class XyChartWidgetBuilder : WidgetBuilder
 
     private XyChartWidgetBuilder()
     {
-        Widget.WidgetTypeName = "XY-CHART-WIDGET";
+        Widget.WidgetTypeName = XyChartWidgetConfiguration.WidgetTypeName;
         var configuration = new XyChartWidgetConfiguration
         {
             ObservedHorizonSeconds = DefaultObservedHorizonSeconds

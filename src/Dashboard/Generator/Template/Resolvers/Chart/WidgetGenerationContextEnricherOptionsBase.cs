@@ -1,8 +1,8 @@
 namespace Lordetro.Em2s.Application.Dashboard.Generator.Template.Resolvers.Chart;
 
 /// <summary>
-/// Represents the required parameters used by the <see cref="WidgetRowGenerationContextEnricher"/>,
-/// <see cref="WidgetColumnGenerationContextEnricher"/> and <see cref="WidgetContainerGenerationContextEnricher"/>.
+/// Represents the required parameters used by the <see cref="WidgetRowGenerationContextEnricher"/>
+/// and <see cref="WidgetColumnGenerationContextEnricher"/>.
 /// </summary>
 internal abstract class WidgetGenerationContextEnricherOptionsBase
 {

@@ -6,7 +6,7 @@ namespace Lordetro.Em2s.Application.Dashboard;
 public interface IDashboardReadOnlyHandler
 {
     /// <summary>
-    /// Returns a nullable bool; null presumably leaves the decision to others.
+    /// Tells whether the dashboard is read-only; null leaves the decision to the other handlers.
     /// </summary>
     Task<bool?> IsReadOnlyAsync(IAquavizDashboardInfo dashboard, CancellationToken cancellationToken = default);
 }

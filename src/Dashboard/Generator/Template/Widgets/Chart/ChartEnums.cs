@@ -91,7 +91,7 @@ public enum ChartPeriodTemplateType
 }
 
 /// <summary>
-/// Custom presumably means an explicitly given height is used.
+/// The height of a chart group; Custom uses the group's <c>CustomHeight</c>, in pixels.
 /// </summary>
 public enum ChartGroupHeightTemplateType
 {
